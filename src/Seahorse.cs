@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Seahorse uses LoopingMonster behaviour unchanged.
+/// </summary>
+public class Seahorse : LoopingMonster
+{
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Shroom uses Monster behaviour unchanged.
+/// </summary>
+public class Shroom : Monster
+{
+    
+}

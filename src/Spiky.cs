@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// All behaviour comes from Monster.
+/// </summary>
+public class Spiky : Monster
+{
+}
