@@ -1,0 +1,693 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Builds each scene in code, in its plainest working form, as the engine's scene files would hold
+/// it: objects are built inactive, their fields set, then the scene's roots are activated together.
+/// Art and sound are named placeholders.
+/// </summary>
+public static class Scenes
+{
+    public const int PlayerLayer = 8, GroundLayer = 10, CameraLayer = 11, MonsterLayer = 12, PassThroughLayer = 16;
+
+    /// <summary>Gives the scenes in build order (0A, 0B, then levels 1 to 60) and the physics settings.</summary>
+    public static void Register()
+    {
+        Engine.scenes.Clear();
+        Engine.scenes.Add(("0A", MainMenu));
+        Engine.scenes.Add(("0B", LevelSelection));
+        for (int n = 1; n <= GameManager.levelCount; n++)
+        {
+            int level = n;
+            Engine.scenes.Add((n.ToString(), () => Level(level)));
+        }
+        // Layer 16 passes through everything but the camera's activator and shredders, so a frozen
+        // monster still wakes when the activator reaches it.
+        for (int layer = 0; layer < 32; layer++)
+        {
+            if (layer != CameraLayer)
+            {
+                Physics2D.IgnoreLayerCollision(PassThroughLayer, layer);
+            }
+        }
+    }
+
+    #region Helpers
+
+    /// <summary>A scene object, built inactive.</summary>
+    public static GameObject Root(string name, float x = 0, float y = 0, string tag = "Untagged", int layer = 0)
+    {
+        var go = new GameObject(name) { tag = tag, layer = layer };
+        go.SetActive(false);
+        go.transform.position = new Vector3(x, y, 0);
+        return go;
+    }
+
+    /// <summary>A prefab: kept out of the scene until a script instantiates it.</summary>
+    static GameObject Prefab(string name) => new GameObject(name) { isPrefab = true };
+
+    public static GameObject Child(GameObject parent, string name, float x = 0, float y = 0, bool active = true, string tag = "Untagged", int layer = 0)
+    {
+        var go = new GameObject(name) { tag = tag, layer = layer };
+        go.transform.SetParent(parent.transform);
+        go.transform.localPosition = new Vector3(x, y, 0);
+        go.SetActive(active);
+        return go;
+    }
+
+    public static BoxCollider2D Box(GameObject go, float width, float height, bool trigger, float offsetY = 0)
+    {
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(width, height);
+        box.offset = new Vector2(0, offsetY);
+        box.isTrigger = trigger;
+        return box;
+    }
+
+    static Text Label(GameObject parent, string name)
+    {
+        return Child(parent, name).AddComponent<Text>();
+    }
+
+    static Image Picture(GameObject go, string sprite)
+    {
+        Image image = go.AddComponent<Image>();
+        image.sprite = new Sprite(sprite);
+        return image;
+    }
+
+    static Button Pressable(GameObject parent, string name, string sprite)
+    {
+        GameObject go = Child(parent, name);
+        Picture(go, sprite);
+        return go.AddComponent<Button>();
+    }
+
+    /// <summary>Sets a field that the scene holds, private ones included.</summary>
+    public static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    /// <summary>Gives every AudioClip field of a script a placeholder clip of its own name.</summary>
+    static void Clips(object script)
+    {
+        foreach (FieldInfo field in script.GetType().GetFields())
+        {
+            if (field.FieldType == typeof(AudioClip))
+            {
+                field.SetValue(script, new AudioClip(field.Name));
+            }
+        }
+    }
+
+    #endregion
+
+    #region Persistent objects and dialogs
+
+    /// <summary>The objects every scene holds; a duplicate removes itself when it wakes.</summary>
+    public static List<GameObject> Persistent(bool withStore)
+    {
+        var roots = new List<GameObject>();
+        GameObject gameManager = Root("GameManager");
+        gameManager.AddComponent<GameManager>();
+        roots.Add(gameManager);
+
+        GameObject adManager = Root("AdManager");
+        adManager.AddComponent<AdManager>();
+        roots.Add(adManager);
+
+        GameObject music = Root("GameMusicManager");
+        music.AddComponent<AudioSource>();
+        Clips(music.AddComponent<GameMusicManager>());
+        roots.Add(music);
+
+        if (withStore)
+        {
+            GameObject store = Root("IAPManager");
+            store.AddComponent<IAPManager>();
+            roots.Add(store);
+        }
+
+        GameObject sound = Root("GameSoundManager");
+        sound.AddComponent<AudioSource>();
+        GameSoundManager soundManager = sound.AddComponent<GameSoundManager>();
+        soundManager.volume = 1;
+        Clips(soundManager);
+        roots.Add(sound);
+        return roots;
+    }
+
+    /// <summary>The live GameManager: the persistent one, or this scene's own when it is the first.</summary>
+    static GameManager LiveGameManager(List<GameObject> roots) =>
+        GameManager.instance ? GameManager.instance : roots[0].GetComponent<GameManager>();
+
+    static void PanelClips(Animator anim, string panel, GameObject panelObject, string fadeInCompleted)
+    {
+        anim.AddClip("OtherDialogs_" + panel + "FadeIn", 0.3f).On(panelObject).Event(fadeInCompleted);
+        anim.AddClip("OtherDialogs_" + panel + "FadeOut", 0.3f).Off(panelObject).Event(panel + "FadeOutCompleted");
+    }
+
+    /// <summary>The skins, gems, add-on and gems-unlocked dialogs of level selection and the levels.</summary>
+    static GameObject Dialogs(List<GameObject> roots, bool inLevel)
+    {
+        GameObject root = Root("OtherDialogsManager", tag: "OtherDialogsManager");
+        Animator anim = root.AddComponent<Animator>();
+        root.AddComponent<AudioSource>();
+        GameObject skins = Child(root, "SkinsPanel", active: false);
+        GameObject gems = Child(root, "GemsPanel", active: false);
+        GameObject addOns = Child(root, "AddOnPanel", active: false);
+        GameObject indicator = Child(root, "GemsIndicator");
+        GameObject unlocked = Child(root, "GemsUnlockedPanel", active: false);
+
+        PanelClips(anim, "SkinsPanel", skins, "SkinsPanelFadeInCompleted");
+        PanelClips(anim, "GemsPanel", gems, "GemsPanelFadeInCompleted");
+        PanelClips(anim, "AddOnPanel", addOns, "AddOnPanelFadeinCompleted");
+        anim.AddClip("OtherDialogs_GemsUnlockedFadeIn", 0.3f).On(unlocked);
+        anim.AddClip("OtherDialogs_GemsUnlockedFadeOut", 0.3f).Off(unlocked).Event("YouGotGemsFadeOutCompleted");
+        anim.AddClip("OtherDialogs_GemsIndicatorFadeIn", 0.3f, 1);
+        anim.AddClip("OtherDialogs_GemsIndicatorFadeOut", 0.3f, 1).Off(indicator);
+
+        int[] skinPrices = { 0, 100, 150, 200, 250, 300 };
+        for (int i = 0; i <= 5; i++)
+        {
+            GameObject option = Child(skins, "Skin_" + i);
+            option.AddComponent<AudioSource>();
+            Image buttonImage = Picture(option, "skin_" + i);
+            GameObject radiation = Child(option, "Radiation");
+            radiation.AddComponent<Radiation>().isRight = i % 2 == 0;
+            SkinOption skin = option.AddComponent<SkinOption>();
+            skin.skinNo = i;
+            skin.skinPrice = skinPrices[i];
+            skin.locked = new Sprite("skin_locked");
+            skin.unlocked = new Sprite("skin_unlocked");
+            skin.selected = new Sprite("skin_selected");
+            skin.priceText = Label(option, "Skin_" + i + "Price");
+            skin.gemImage = Picture(Child(option, "Gem"), "gem");
+            skin.lockedImage = Picture(Child(option, "Lock"), "lock");
+            skin.buttonImage = buttonImage;
+            skin.radiation = radiation;
+        }
+
+        for (int i = 1; i <= 6; i++)
+        {
+            GameObject option = Child(gems, "GemPack_" + i);
+            option.AddComponent<AudioSource>();
+            option.AddComponent<GemOption>().buttonNo = i;
+        }
+
+        GameManager gameManager = LiveGameManager(roots);
+        var menuOptions = new List<AddOnOption>();
+        for (int i = 1; i <= (inLevel ? 4 : 1); i++)
+        {
+            int[] prices = { 0, 0, 30, 40, 20 };
+            GameObject option = Child(addOns, "AddOn_" + i);
+            AddOnOption addOn = option.AddComponent<AddOnOption>();
+            addOn.buttonNo = i;
+            addOn.buttonPrice = prices[i];
+            addOn.normalSprite = new Sprite("addon_" + i);
+            addOn.enabledSprite = new Sprite("addon_taken");
+            addOn.priceText = Label(option, "AddOn_" + i + "Price");
+            addOn.gemImage = Picture(Child(option, "Gem"), "gem");
+            addOn.buttonImage = Picture(option, "addon_" + i);
+            addOn.inMenu = !inLevel;
+            if (!inLevel)
+            {
+                addOn.audioSource = option.AddComponent<AudioSource>();
+                addOn.gameManager = gameManager;
+                addOn.gameSoundManager = roots.Find(r => r.name == "GameSoundManager").GetComponent<GameSoundManager>();
+                menuOptions.Add(addOn);
+            }
+            else
+            {
+                option.AddComponent<AudioSource>();
+            }
+        }
+
+        Label(indicator, "GemsCount");
+        GemsIndicator gemsIndicator = indicator.AddComponent<GemsIndicator>();
+        gemsIndicator.anim = indicator.AddComponent<Animator>();
+        gemsIndicator.gemsText = indicator.GetComponentInChildren<Text>();
+
+        GemsUnlockedPanel gemsUnlocked = unlocked.AddComponent<GemsUnlockedPanel>();
+        gemsUnlocked.gemsText = Label(unlocked, "GemsUnlocked");
+        gemsUnlocked.gemsImage = Picture(Child(unlocked, "GemsPicture"), "none");
+        for (int i = 1; i <= 6; i++)
+        {
+            Set(gemsUnlocked, "gems" + i, new Sprite("gems" + i));
+        }
+
+        OtherDialogsManager manager = root.AddComponent<OtherDialogsManager>();
+        manager.addOnPanel = addOns;
+        manager.gemsIndicator = gemsIndicator;
+        manager.gemsIndicatorObject = indicator;
+        manager.gemsUnlockedPanel = gemsUnlocked;
+        manager.gemsUnlockedObject = unlocked;
+        foreach (AddOnOption addOn in menuOptions)
+        {
+            addOn.otherDialogsManager = manager;
+        }
+        return root;
+    }
+
+    #endregion
+
+    #region Main menu and level selection
+
+    static void MainMenu()
+    {
+        List<GameObject> roots = Persistent(false);
+        GameObject menu = Root("MainMenuManager");
+        Animator anim = menu.AddComponent<Animator>();
+        GameObject exitDialog = Child(menu, "ExitDialog", active: false);
+        anim.enableState = "MainMenu_Opening";
+        anim.AddClip("MainMenu_Opening", 1.5f).Event("PlayMenuTheme");
+        anim.AddClip("MainMenu_FadeOut", 0.5f).Event("LoadLevelSelectionScene");
+        anim.AddClip("MainMenu_ExitDialogFadeIn", 0.3f).On(exitDialog).Event("FinishedFadeInExitDialog");
+        anim.AddClip("MainMenu_ExitDialogFadeOut", 0.3f).Off(exitDialog).Event("FinishedFadeOutExitDialog");
+        MainMenuManager manager = menu.AddComponent<MainMenuManager>();
+        manager.soundButton = Pressable(menu, "SoundButton", "sound_on");
+        manager.soundOnSprite = new Sprite("sound_on");
+        manager.soundOffSprite = new Sprite("sound_off");
+        roots.Add(menu);
+        Engine.Activate(roots.ToArray());
+    }
+
+    static void LevelSelection()
+    {
+        List<GameObject> roots = Persistent(true);
+        roots.Add(Dialogs(roots, false));
+
+        GameObject selection = Root("LevelSelectionManager");
+        Animator anim = selection.AddComponent<Animator>();
+        anim.AddClip("LevelSelection_LoadLevelPressed", 0.5f).Event("LoadLevel");
+        anim.AddClip("LevelSelection_ToMainMenuPressed", 0.5f).Event("LoadMainMenu");
+        selection.AddComponent<LevelSelectionManager>().askRatePanel = Child(selection, "AskRatePanel");
+        roots.Add(selection);
+
+        Sprite[] stars = { new Sprite("star_0"), new Sprite("star_1"), new Sprite("star_2"), new Sprite("star_3") };
+        Sprite locked = new Sprite("locked"), lockedSnow = new Sprite("locked_snow");
+        for (int n = 1; n <= GameManager.levelCount; n++)
+        {
+            GameObject button = Root("Level_" + n);
+            Picture(button, "level_button");
+            button.AddComponent<Button>();
+            Picture(Child(button, "Star"), "star_0");
+            Level_Button levelButton = button.AddComponent<Level_Button>();
+            levelButton.level_no = n;
+            (levelButton.star_0, levelButton.star_1, levelButton.star_2, levelButton.star_3) = (stars[0], stars[1], stars[2], stars[3]);
+            levelButton.locked = locked;
+            levelButton.locked_snow = lockedSnow;
+            roots.Add(button);
+        }
+        Engine.Activate(roots.ToArray());
+    }
+
+    #endregion
+
+    #region A level
+
+    /// <summary>Where the level's pieces stand, in world units: the ground's top is at -3.</summary>
+    public const float GroundTop = -3f, PlayerStartX = -6f, BoxY = -0.7f, FlagX = 70f, BossActivatorX = 56f;
+
+    static void Level(int n)
+    {
+        List<GameObject> roots = Persistent(true);
+
+        GameObject camera = Root("Main Camera", tag: "MainCamera");
+        camera.AddComponent<Camera>();
+        camera.AddComponent<Rigidbody2D>().isKinematic = true;
+        Box(Child(camera, "Activator", tag: "Activator", layer: CameraLayer), 1, 12, true).gameObject.AddComponent<Activator>();
+        Box(Child(camera, "LeftShredder", tag: "Left_Shredder", layer: CameraLayer), 1, 12, true);
+        Box(Child(camera, "SweepingShredder", tag: "Sweeping_Shredder", layer: CameraLayer), 1, 12, true);
+        roots.Add(camera);
+
+        LevelManager levelManager = LevelManagerObject(roots, n);
+
+        roots.Add(Player(levelManager));
+        roots.Add(Block("Ground", 60, GroundTop - 1, 160, 2));
+        foreach (float x in new[] { 0f, 1f, 2f })
+        {
+            roots.Add(Coin(x, GroundTop + 0.5f));
+        }
+        roots.Add(RewardBox("CoinBox", 6, BoxY, global::RewardBox.RewardType.Coin));
+        roots.Add(RewardBox("FoodBox", 12, BoxY, global::RewardBox.RewardType.TransformFood));
+        roots.Add(Brick(18, BoxY));
+        roots.Add(Spike(20));
+        foreach (float x in new[] { 23f, 35f, 47f })
+        {
+            roots.Add(Block("Wall", x, GroundTop + 0.75f, 1, 1.5f));
+        }
+        roots.Add(Monster<Monster>("Monster", 29, -1.5f).transform.parent.gameObject);
+        roots.Add(Monster<Snail>("Snail", 41, 1f).transform.parent.gameObject);
+        if (n % 20 == 0)
+        {
+            BossFight(roots, n / 20);
+        }
+        roots.Add(Flag(FlagX));
+        Engine.Activate(roots.ToArray());
+    }
+
+    static LevelManager LevelManagerObject(List<GameObject> roots, int n)
+    {
+        GameObject root = Root("LevelManager");
+        root.AddComponent<AudioSource>();
+        LevelManager level = root.AddComponent<LevelManager>();
+        level.levelNumber = n;
+        level.GameSecAllowed = 100;
+        level.readyStayDuration = 1.5f;
+        level.readyFadeDuration = 0.5f;
+        level.isWater = n % 10 == 5;
+        level.musicToPlay = level.isWater ? 4 : n % 20 == 0 ? 3 : n <= 20 ? 1 : n <= 40 ? 2 : 5;
+        level.cameraMovable = true;
+        roots.Add(root);
+
+        GameObject gameUI = Root("GameUI");
+        Animator uiAnim = gameUI.AddComponent<Animator>();
+        uiAnim.enableState = "gameUI_fade_in";
+        uiAnim.AddClip("gameUI_fade_in", 0.3f).Event("ResumeGame");
+        uiAnim.AddClip("isFadeOut", false, 0.3f).Event("ResumeGame");
+        gameUI.AddComponent<GameUICanvas>();
+        level.gameUICanvas = gameUI;
+        level.GameSecLeftText = Label(gameUI, "TimeLeft");
+        level.scoreText = Label(gameUI, "Score");
+        level.scoreText.gameObject.AddComponent<Animator>();
+        level.coinsObtainedText = Label(gameUI, "CoinsObtained");
+        level.coinsObtainedText.gameObject.AddComponent<Animator>();
+        level.coinsAvailableText = Label(gameUI, "CoinsAvailable");
+        level.iconTimeLeft = Child(gameUI, "TimeIcon").AddComponent<GameUIIcons>();
+        level.iconTimeLeft.gameObject.AddComponent<Animator>();
+        level.iconCoin = Child(gameUI, "CoinIcon").AddComponent<GameUIIcons>();
+        level.iconCoin.gameObject.AddComponent<Animator>();
+        level.HurryUpObject = Child(gameUI, "HurryUp");
+        level.HurryUpAnimator = level.HurryUpObject.AddComponent<Animator>();
+        level.HurryUpAnimator.AddClip("hurryup_flash", 2f).Event("StopFlashing");
+        level.HurryUpObject.AddComponent<HurryUpText>();
+        roots.Add(gameUI);
+
+        level.readyCanvas = Root("ReadyCanvas");
+        GameObject ready = Child(level.readyCanvas, "Ready");
+        ready.AddComponent<Animator>();
+        level.levelNoText = Label(ready, "LevelNo");
+        roots.Add(level.readyCanvas);
+
+        level.pausedPanel = Root("PausedPanel");
+        Animator pausedAnim = level.pausedPanel.AddComponent<Animator>();
+        pausedAnim.AddClip("isFadeIn", true, 0.3f).Event("SetPausedCompleted");
+        pausedAnim.AddClip("isFadeIn", false, 0.3f).Event("FadeOoutComplete");
+        level.pausedPanel.AddComponent<PausedPanel>();
+        level.soundButton = Pressable(level.pausedPanel, "SoundButton", "unmuted");
+        level.mutedSprite = new Sprite("muted");
+        level.unMutedSprite = new Sprite("unmuted");
+        roots.Add(level.pausedPanel);
+
+        level.gameOverPanel = Root("GameOverPanel");
+        level.gameOverPanel.AddComponent<Animator>().AddClip("isFadeIn", true, 0.5f).Event("ShowAd");
+        level.gameOverPanel.AddComponent<GameOverPanel>();
+        roots.Add(level.gameOverPanel);
+
+        level.gameWonPanel = Root("GameWonPanel");
+        Animator wonAnim = level.gameWonPanel.AddComponent<Animator>();
+        wonAnim.AddClip("isFadeIn", true, 0.5f).Event("DisplayStar1");
+        string[] next = { "CheckStar2", "CheckStar3", "ButtonsFadeIn" };
+        for (int i = 1; i <= 3; i++)
+        {
+            wonAnim.AddClip("isStar" + i, true, 0.3f).On(Child(level.gameWonPanel, "Star" + i, active: false)).Event(next[i - 1]);
+        }
+        wonAnim.AddClip("isButton", true, 0.3f).On(Child(level.gameWonPanel, "WonButtons", active: false)).Event("ShowAd");
+        wonAnim.AddClip("GameWonPanel_all_levels_fade_in", 0.5f).On(Child(level.gameWonPanel, "AllLevelsWon", active: false));
+        level.wonCoinsObtainedText = Label(level.gameWonPanel, "WonCoinsObtained");
+        level.wonCoinsAvailableText = Label(level.gameWonPanel, "WonCoinsAvailable");
+        level.wonScoreText = Label(level.gameWonPanel, "WonScore");
+        level.wonGemsText = Label(level.gameWonPanel, "WonGems");
+        level.gameWonPanel.AddComponent<GameWonPanel>().gemsText = level.wonGemsText;
+        roots.Add(level.gameWonPanel);
+
+        level.fadePanel = Root("FadePanel");
+        Animator fadeAnim = level.fadePanel.AddComponent<Animator>();
+        fadeAnim.enableState = "fade_out";
+        fadeAnim.AddClip("fade_out", 0.5f).Event("FadeOutComplete");
+        fadeAnim.AddClip("isFadeIn", true, 0.5f).Event("FadeInComplete");
+        level.fadePanel.AddComponent<FadePanel>();
+        roots.Add(level.fadePanel);
+
+        GameObject popup = Prefab("ScoreEarned");
+        Animator popupAnim = popup.AddComponent<Animator>();
+        popupAnim.enableState = "score_popup";
+        popupAnim.AddClip("score_popup", 0.8f).Event("Destroyit");
+        Label(popup, "ScorePopup");
+        popup.AddComponent<ScoreEarnedText>();
+        level.scoreEarnedCanvas = popup;
+
+        level.bossHPPanel = Root("BossHPPanel", tag: "BossHPPanel");
+        level.bossHPPanel.AddComponent<Animator>();
+        level.bossHPPanel.AddComponent<BossHPPanel>();
+        var bar = new GameObject("BossHPBar", typeof(RectTransform)) { tag = "BossHPBar" };
+        bar.transform.SetParent(level.bossHPPanel.transform);
+        ((RectTransform)bar.transform).sizeDelta = new Vector2(300, 20);
+        roots.Add(level.bossHPPanel);
+
+        GameObject dialogs = Dialogs(roots, true);
+        level.otherDialogManagerObject = dialogs;
+        level.otherDialogsManager = dialogs.GetComponent<OtherDialogsManager>();
+        level.otherDialogsManagerAnim = dialogs.GetComponent<Animator>();
+        roots.Add(dialogs);
+        return level;
+    }
+
+    static GameObject Player(LevelManager level)
+    {
+        GameObject player = Root("Player", PlayerStartX, GroundTop + 0.5f, "Player", PlayerLayer);
+        player.AddComponent<Animator>();
+        Box(player, 0.8f, 1, false);
+        player.AddComponent<Rigidbody2D>().isKinematic = true;
+        Box(Child(player, "StompBox", 0, -0.45f), 0.8f, 0.1f, true);
+        Box(Child(player, "FootTrigger", 0, -0.5f, tag: "Player_Foot"), 0.6f, 0.1f, true);
+
+        GameObject fireball = Prefab("Fireball");
+        Animator fireballAnim = fireball.AddComponent<Animator>();
+        fireballAnim.AddClip("isExploding", true, 0.3f).Event("DestroyIt");
+        fireball.AddComponent<CircleCollider2D>().radius = 0.25f;
+        fireball.GetComponent<CircleCollider2D>().isTrigger = true;
+        fireball.AddComponent<Rigidbody2D>();
+        fireball.AddComponent<Player_Projectile>().moveSpeed = 12;
+
+        PlayerController controller = player.AddComponent<PlayerController>();
+        controller.playerState = PlayerController.PlayerStates.Normal;
+        controller.gravity = -30;
+        controller.maxMoveSpeed = 6;
+        controller.initialMoveSpeed = 1;
+        controller.accRate = 10;
+        controller.maxFallSpeed = -15;
+        controller.jumpSpeed = 12;
+        controller.earlyJumpEndModifier = 0.5f;
+        controller.SwimJumpModifier = 0.5f;
+        controller.WaterGravityModifier = 0.3f;
+        controller.maxSwimSpeedWater = 3;
+        controller.WaterWalkSpeedModifier = 0.5f;
+        controller.maxFallSpeedWater = -3;
+        controller.InvincibleDuration = 10;
+        controller.HurtInvincibleDuration = 2;
+        controller.CannotKnockBlockDuration = 0.3f;
+        controller.TransitDuration = 1;
+        controller.DieFreezeDuration = 0.5f;
+        controller.DieJumpVelocity = 10;
+        controller.DieGravity = -30;
+        controller.ShootGapDuration = 0.3f;
+        controller.collisionMask = 1 << GroundLayer;
+        controller.bottomCollisionMask = 1 << GroundLayer;
+        controller.projectile = fireball;
+        controller.projectileSpawnPos = Child(player, "ProjectileSpawn", 0.8f, 0).transform;
+        Set(controller, "groundCheck", Child(player, "GroundCheck", 0, -0.5f).transform);
+        Set(controller, "CollisionRadius", 0.1f);
+        Set(controller, "WhatIsGround", (LayerMask)(1 << GroundLayer));
+        return player;
+    }
+
+    #endregion
+
+    #region World objects (tests add them as a scene would hold them)
+
+    /// <summary>Solid ground, a wall or a platform that the player and the monsters meet.</summary>
+    public static GameObject Block(string name, float x, float y, float width, float height)
+    {
+        GameObject block = Root(name, x, y, layer: GroundLayer);
+        Box(block, width, height, false);
+        return block;
+    }
+
+    public static GameObject Coin(float x, float y)
+    {
+        GameObject glitter = Prefab("CoinGlitter");
+        Animator glitterAnim = glitter.AddComponent<Animator>();
+        glitterAnim.enableState = "coin_glitter";
+        glitterAnim.AddClip("coin_glitter", 0.3f).Event("DestroyIt");
+        glitter.AddComponent<Coin_Glitter>();
+
+        GameObject coin = Root("Coin", x, y);
+        coin.AddComponent<Animator>();
+        Box(coin, 0.5f, 0.5f, true);
+        CollectableCoin collectable = coin.AddComponent<CollectableCoin>();
+        collectable.coin_glitter = glitter;
+        collectable.spawnPos = coin.transform;
+        collectable.CoinScoreValue = 100;
+        return coin;
+    }
+
+    /// <summary>A box in its group: the group, the box with its animator and solid collider, and the knock trigger below it.</summary>
+    public static GameObject RewardBox(string name, float x, float y, RewardBox.RewardType type)
+    {
+        GameObject group = Root(name, x, y);
+        GameObject box = Child(group, name + "Block", layer: GroundLayer);
+        Animator anim = box.AddComponent<Animator>();
+        anim.AddClip("isJump", true, 0.2f).Event("SetIsJumpBool");
+        Box(box, 1, 1, false);
+        box.AddComponent<KnockableBlock>();
+
+        GameObject knock = Child(box, name + "Knock", 0, -0.55f);
+        Box(knock, 0.8f, 0.2f, true);
+        RewardBox reward = knock.AddComponent<RewardBox>();
+        reward.rewardtype = type;
+        reward.knocksLeft = type == global::RewardBox.RewardType.Coin ? 3 : 1;
+        reward.ExpiryDuration = 5;
+        reward.CoinScoreValue = 200;
+        reward.spawnPoint = Child(box, "Spawn").transform;
+
+        GameObject flyingCoin = Prefab("FlyingCoin");
+        flyingCoin.AddComponent<Animator>();
+        flyingCoin.AddComponent<FlyingCoin>().destroyTime = 0.6f;
+        reward.flyingCoin = flyingCoin;
+
+        GameObject food = Prefab("Food");
+        food.AddComponent<Rigidbody2D>().isKinematic = true;
+        GameObject foodBody = Child(food, "FoodBody");
+        Box(foodBody, 0.8f, 0.8f, false).enabled = false;
+        TransformFood transformFood = foodBody.AddComponent<TransformFood>();
+        transformFood.endPos = Child(food, "FoodEnd", 0, 1).transform;
+        transformFood.appearSpeed = 1.5f;
+        transformFood.moveSpeed = 2;
+        transformFood.ScoreValue = 1000;
+        transformFood.startPoint = Child(foodBody, "CastStart", 0.4f, 0).transform;
+        transformFood.endPoint = Child(foodBody, "CastEnd", 0.6f, 0).transform;
+        transformFood.layermask = 1 << GroundLayer;
+        reward.transformFood = food;
+
+        GameObject star = Prefab("InvincibleFood");
+        GameObject starBody = Child(star, "InvincibleFoodBody");
+        starBody.AddComponent<Animator>();
+        Box(starBody, 0.8f, 0.8f, true).enabled = false;
+        InvincibleFood invincible = starBody.AddComponent<InvincibleFood>();
+        invincible.endPos = Child(star, "InvincibleFoodEnd", 0, 1).transform;
+        invincible.appearSpeed = 1.5f;
+        reward.invincibleFood = star;
+        return group;
+    }
+
+    /// <summary>A breakable block: its group, the block with the animator, solid collider and sprite, and the trigger below it.</summary>
+    public static GameObject Brick(float x, float y)
+    {
+        GameObject group = Root("BrickGroup", x, y);
+        GameObject brick = Child(group, "Brick", layer: GroundLayer);
+        Animator anim = brick.AddComponent<Animator>();
+        anim.AddClip("isJump", true, 0.2f).Event("SetIsJumpBool");
+        anim.AddClip("isBreak", true, 0.5f).Event("DestroyIt");
+        Box(brick, 1, 1, false);
+        brick.AddComponent<SpriteRenderer>();
+        brick.AddComponent<KnockableBlock>();
+        GameObject trigger = Child(brick, "BrickKnock", 0, -0.55f);
+        Box(trigger, 0.8f, 0.2f, true);
+        trigger.AddComponent<BreakableBlock>().ScoreValue = 50;
+        return group;
+    }
+
+    public static GameObject Spike(float x)
+    {
+        GameObject spike = Root("Spike", x, GroundTop + 0.25f);
+        Box(spike, 0.8f, 0.5f, true);
+        spike.AddComponent<Spike>();
+        return spike;
+    }
+
+    /// <summary>A monster as a scene holds it: a body with the rigidbody, and the script on its child with the trigger, the stomp level and the side cast points.</summary>
+    public static T Monster<T>(string name, float x, float moveSpeed) where T : Monster, new()
+    {
+        GameObject root = Root(name, x, GroundTop + 0.5f);
+        root.AddComponent<Rigidbody2D>();
+        GameObject body = Child(root, name + "Body", tag: "MonsterBallKnock", layer: MonsterLayer);
+        body.AddComponent<Animator>();
+        body.AddComponent<SpriteRenderer>();
+        Box(body, 0.9f, 0.9f, true);
+        Child(body, "StompLevel", 0, 0.2f);
+        T monster = body.AddComponent<T>();
+        monster.MoveSpeed = moveSpeed;
+        monster.stompable = true;
+        monster.PlayerBounceForce = 10;
+        monster.WaitSecBeforeFade = 0.5f;
+        monster.FadeRate = 0.05f;
+        monster.KillScoreValue = 100;
+        monster.castStartPoint = Child(body, "CastStart", -0.5f, 0).transform;
+        monster.castEndPoint = Child(body, "CastEnd", -0.7f, 0).transform;
+        monster.layermask = 1 << GroundLayer;
+        if (monster is Snail snail)
+        {
+            snail.swapModifier = 3;
+            snail.invincibleDuration = 0.5f;
+            snail.ShellDuration = 3;
+            snail.BackingDuration = 1;
+            snail.ScoreValueStomp = 100;
+            snail.ScoreValueSwap = 200;
+            snail.ScoreValueShot = 200;
+            snail.layermaskswap = 1 << GroundLayer;
+        }
+        return monster;
+    }
+
+    /// <summary>The boss activator, the boss (inactive until the activator wakes it) and its walls.</summary>
+    static void BossFight(List<GameObject> roots, int bossNumber)
+    {
+        GameObject bossRoot = Root("Boss", BossActivatorX + 20, GroundTop + 0.75f);
+        bossRoot.AddComponent<Rigidbody2D>();
+        Box(bossRoot, 1, 1, false);
+        GameObject body = Child(bossRoot, "BossBody", layer: MonsterLayer);
+        Animator anim = body.AddComponent<Animator>();
+        anim.AddClip("isHurt", true, 0.5f).Event("NotRed");
+        body.AddComponent<SpriteRenderer>();
+        Box(body, 1, 1, true);
+        Child(body, "BugStompLevel");
+        Child(body, "BearStompLevel");
+        Boss boss = body.AddComponent<Boss>();
+        boss.BossNumber = bossNumber;
+        boss.stompable = true;
+        boss.isSmart = true;
+        boss.PlayerBounceForce = 10;
+        boss.HarmlessDuration = 0.5f;
+        boss.maxHPBarWidth = 300;
+        (boss.bugMoveSpeed, boss.bearMoveSpeed, boss.stoneMoveSpeed) = (-2f, -2.5f, -1.5f);
+        (boss.bugBossHalfSize, boss.bearBossHalfSize, boss.stoneBossHalfSize) = (1f, 1.2f, 1.4f);
+        (boss.bugColSizeX, boss.bugColSizeY, boss.bugColOffsetY) = (2f, 1.2f, -0.15f);
+        (boss.bearColSizeX, boss.bearColSizeY, boss.bearColOffsetY) = (2.4f, 1.6f, 0.05f);
+        (boss.stoneColSizeX, boss.stoneColSizeY, boss.stoneColOffsetY) = (2.8f, 1.8f, 0.15f);
+        GameObject left = Root("BossLeftWall", BossActivatorX, GroundTop), right = Root("BossRightWall", BossActivatorX + 10, GroundTop);
+        boss.leftmost = left.transform;
+        boss.rightmost = right.transform;
+
+        GameObject activator = Root("BossActivator", BossActivatorX, GroundTop + 0.5f);
+        BossActivator bossActivator = activator.AddComponent<BossActivator>();
+        bossActivator.boss = boss;
+        bossActivator.bossGameObject = bossRoot;
+        roots.AddRange(new[] { left, right, bossRoot, activator });
+    }
+
+    public static GameObject Flag(float x)
+    {
+        GameObject flag = Root("WinningFlag", x, GroundTop + 1);
+        flag.AddComponent<Animator>();
+        flag.AddComponent<WinningFlag>().fixCameraPos = Child(flag, "FixCameraPos", -8, 0).transform;
+        return flag;
+    }
+
+    #endregion
+}

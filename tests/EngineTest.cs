@@ -1,0 +1,42 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The engine's state is static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts each test as a new start of the program: the stand-in forgotten, preferences in a fresh
+/// file of the test's own, the scenes registered as the host gives them, and the printed lines kept.
+/// </summary>
+public abstract class EngineTest : IDisposable
+{
+    readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+    readonly TextWriter console = Console.Out;
+    protected readonly StringWriter printed = new StringWriter();
+
+    protected EngineTest()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
+        Restart();
+        Console.SetOut(printed);
+    }
+
+    /// <summary>Forgets everything but the preferences file, as quitting and starting again does.</summary>
+    protected static void Restart()
+    {
+        Engine.Reset();
+        // The store keeps its controller in a static of the game's, set once per run of the program.
+        typeof(IAPManager).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        AudioSource.oneShots.Clear();
+        Scenes.Register();
+    }
+
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        File.Delete(prefsFile);
+    }
+}
