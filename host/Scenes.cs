@@ -311,7 +311,7 @@ public static class Scenes
     #region A level
 
     /// <summary>Where the level's pieces stand, in world units: the ground's top is at -3.</summary>
-    public const float GroundTop = -3f, PlayerStartX = -6f, BoxY = -0.7f, FlagX = 70f, BossActivatorX = 56f;
+    public const float GroundTop = -3f, PlayerStartX = -6f, BoxY = -0.7f, FlagX = 75f, BossActivatorX = 58f;
 
     static void Level(int n)
     {
@@ -336,13 +336,13 @@ public static class Scenes
         roots.Add(RewardBox("CoinBox", 6, BoxY, global::RewardBox.RewardType.Coin));
         roots.Add(RewardBox("FoodBox", 12, BoxY, global::RewardBox.RewardType.TransformFood));
         roots.Add(Brick(18, BoxY));
-        roots.Add(Spike(20));
-        foreach (float x in new[] { 23f, 35f, 47f })
+        roots.Add(Spike(22));
+        foreach (float x in new[] { 26f, 38f, 50f })
         {
             roots.Add(Block("Wall", x, GroundTop + 0.75f, 1, 1.5f));
         }
-        roots.Add(Monster<Monster>("Monster", 29, -1.5f).transform.parent.gameObject);
-        roots.Add(Monster<Snail>("Snail", 41, 1f).transform.parent.gameObject);
+        roots.Add(Monster<Monster>("Monster", 32, -1.5f).transform.parent.gameObject);
+        roots.Add(Monster<Snail>("Snail", 44, 1f).transform.parent.gameObject);
         if (n % 20 == 0)
         {
             BossFight(roots, n / 20);

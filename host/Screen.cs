@@ -31,12 +31,12 @@ public static class Screen
             AudioSource.oneShots.Clear();
         }
         List<GameObject> live = Engine.objects.Where(go => go.live).ToList();
-        List<string> panels = live.Where(go => shownObjects.Contains(go.name)).Select(go => go.name).ToList();
+        List<string> panels = live.Where(go => shownObjects.Contains(go.name) && !FadedOut(go)).Select(go => go.name).ToList();
         if (panels.Count > 0)
         {
             screen.AppendLine("on screen: " + string.Join(", ", panels));
         }
-        List<string> texts = live.SelectMany(go => go.components.OfType<Text>()).Where(t => t.enabled && t.text != "").Select(t => t.name + " " + t.text).ToList();
+        List<string> texts = live.SelectMany(go => go.components.OfType<Text>()).Where(t => t.enabled && t.text != "" && !FadedOut(t.gameObject)).Select(t => t.name + " " + t.text).ToList();
         if (texts.Count > 0)
         {
             screen.AppendLine("texts: " + string.Join(" | ", texts));
@@ -56,6 +56,10 @@ public static class Screen
         }
         return screen.ToString().TrimEnd();
     }
+
+    /// <summary>Whether the object or a parent of it has faded out (the game UI, while a panel is in).</summary>
+    static bool FadedOut(GameObject go) =>
+        go.GetComponent<Animator>()?.GetBool("isFadeOut") == true || go.transform.parent != null && FadedOut(go.transform.parent.gameObject);
 
     /// <summary>An object of the scene, active or not, with its components and its children's.</summary>
     public static string Show(string name)
