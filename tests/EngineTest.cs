@@ -34,6 +34,29 @@ public abstract class EngineTest : IDisposable
         Scenes.Register();
     }
 
+    /// <summary>Loads a scene by name as the host does: its builder runs and its objects wake.</summary>
+    protected static void Load(string scene)
+    {
+        Engine.Load(Engine.scenes.FindIndex(s => s.name == scene));
+    }
+
+    /// <summary>Loads a level and runs it past its ready screen, into play.</summary>
+    protected static LevelManager Play(int level)
+    {
+        Load(level.ToString());
+        Wait(2.5f);
+        return Find<LevelManager>();
+    }
+
+    /// <summary>The host's commands: `wait`, `key`, `show` and button presses.</summary>
+    protected static void Run(string command) => Commands.Run(command);
+
+    protected static void Wait(float seconds) => Run(FormattableString.Invariant($"wait {seconds}"));
+
+    protected static void Key(string key) => Run("key " + key);
+
+    protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
     public void Dispose()
     {
         Console.SetOut(console);
