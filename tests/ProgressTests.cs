@@ -38,4 +38,38 @@ public class ProgressTests : EngineTest
         Assert.Equal(2, game.GetStarsLevel(5));
         Assert.Equal(7, game.gemsOwned);
     }
+
+    [Fact]
+    public void SkinsSettingsAndUnlocksSurviveQuittingAndStartingAgain()
+    {
+        GameManager game = StartPersistentObjects();
+        game.unlockPyjamas();
+        game.unlockPirate();
+        game.unlockBear();
+        game.unlockGentleman();
+        game.unlockNinja();
+        game.SelectSkin(4);
+        game.PlayerRates();
+        game.DisAbleAds();
+        game.PlayerToSuper();
+        game.UnlockLevel();
+        game.UnlockLevel();
+        game.TurnSound();
+        Application.Quit();
+
+        Restart();
+        game = StartPersistentObjects();
+        Assert.True(game.PyjamasUnlocked && game.PirateUnlocked && game.BearUnlocked && game.GentlemanUnlocked && game.NinjaUnlocked);
+        Assert.Equal(4, game.skinSelected);
+        Assert.True(game.playerRated);
+        Assert.True(game.adsDisabled);
+        Assert.True(game.superPlayer);
+        Assert.Equal(3, game.levelsUnlocked);
+        Assert.False(game.IsSoundEnabled);
+
+        game.PlayerToNormal();
+        Restart();
+        game = StartPersistentObjects();
+        Assert.False(game.superPlayer);
+    }
 }
