@@ -84,7 +84,7 @@ public static class Screen
                 Text text => $"text \"{text.text}\"" + (text.enabled ? "" : " (hidden)"),
                 Image image => $"image {(image.sprite ? image.sprite.name : "none")}" + (image.enabled ? "" : " (hidden)"),
                 Button button => button.interactable ? "button pressable" : "button not pressable",
-                Animator anim => $"animator speed {anim.speed}",
+                Animator anim => $"animator speed {anim.speed}" + (anim.GetCurrentAnimatorStateInfo(0).state is string state ? " state " + state : ""),
                 AudioSource audio => $"audio {(audio.clip ? audio.clip.name : "none")} volume {audio.volume:0.00}" + (audio.isPlaying ? " playing" : ""),
                 Collider2D collider => $"{component.GetType().Name}" + (collider.enabled ? "" : " (off)"),
                 Rigidbody2D body => $"body velocity {body.velocity}" + (body.isKinematic ? " kinematic" : ""),

@@ -52,6 +52,7 @@ public class GemsUnlockedPanel : MonoBehaviour
     public void CloseButtonPressed()
     {
         //function called by close button listener
+        GetComponentInParent<OtherDialogsManager>().YouGotGemsFadeOut();
     }
 
     public void DeactivateObject()
