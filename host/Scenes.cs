@@ -227,10 +227,9 @@ public static class Scenes
             }
         }
 
-        Label(indicator, "GemsCount");
         GemsIndicator gemsIndicator = indicator.AddComponent<GemsIndicator>();
         gemsIndicator.anim = indicator.AddComponent<Animator>();
-        gemsIndicator.gemsText = indicator.GetComponentInChildren<Text>();
+        gemsIndicator.gemsText = Label(indicator, "GemsCount");
 
         GemsUnlockedPanel gemsUnlocked = unlocked.AddComponent<GemsUnlockedPanel>();
         gemsUnlocked.gemsText = Label(unlocked, "GemsUnlocked");
