@@ -1,5 +1,5 @@
 // Stand-in for the engine's 2D physics (UnityEngine): colliders as boxes, bodies moved by their
-// velocity, ray, line and circle queries, and contact messages. Plain: no gravity and no collision
+// velocity (kinematic ones too, as the engine moves them), ray, line and circle queries, and contact messages. Plain: no gravity and no collision
 // response.
 using System.Collections.Generic;
 using System.Linq;
@@ -149,7 +149,7 @@ namespace UnityEngine
         /// <summary>Moves the bodies, then sends the contact messages of pairs that start or stop overlapping.</summary>
         internal static void Step(float deltaTime)
         {
-            foreach (Rigidbody2D body in Engine.SceneComponents(typeof(Rigidbody2D)).Cast<Rigidbody2D>().Where(b => !b.isKinematic))
+            foreach (Rigidbody2D body in Engine.SceneComponents(typeof(Rigidbody2D)).Cast<Rigidbody2D>())
             {
                 body.transform.position += (Vector3)(body.velocity * deltaTime);
             }
