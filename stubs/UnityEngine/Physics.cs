@@ -1,6 +1,6 @@
 // Stand-in for the engine's 2D physics (UnityEngine): colliders as boxes, bodies moved by their
-// velocity (kinematic ones too, as the engine moves them), ray, line and circle queries, and contact messages. Plain: no gravity and no collision
-// response.
+// velocity (kinematic ones too, as the engine moves them), ray, line and circle queries, and
+// contact messages. Plain: no gravity and no collision response.
 using System.Collections.Generic;
 using System.Linq;
 
