@@ -442,7 +442,7 @@ public static class Scenes
         level.scoreEarnedCanvas = popup;
 
         level.bossHPPanel = Root("BossHPPanel", tag: "BossHPPanel");
-        level.bossHPPanel.AddComponent<Animator>();
+        level.bossHPPanel.AddComponent<Animator>().AddClip("isFadeIn", false, 0.5f).Off(level.bossHPPanel);
         level.bossHPPanel.AddComponent<BossHPPanel>();
         var bar = new GameObject("BossHPBar", typeof(RectTransform)) { tag = "BossHPBar" };
         bar.transform.SetParent(level.bossHPPanel.transform);
