@@ -25,7 +25,7 @@ public class Falling_Platform : MovableWorldObject
             transform.position = new Vector2(transform.position.x, transform.position.y + YVelocity * Time.deltaTime);
         }
 
-        if (isPlayerAttached)
+        if (isPlayerAttached && !isFrozen)
         {
             // The player is shifted by the same per-frame amount while the foot overlaps.
             player.transform.position = new Vector2(player.transform.position.x, player.transform.position.y + YVelocity * Time.deltaTime);
