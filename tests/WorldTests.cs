@@ -207,7 +207,7 @@ public class WorldTests : EngineTest
     }
 
     static string State(Component c) =>
-        $"{c.transform.position}{c.transform.rotation.zDegrees:0.0}{c.GetComponentInParent<Animator>()?.speed}{c.GetComponent<Collider2D>()?.enabled}";
+        $"{c.transform.position}{c.transform.rotation.Degrees():0.0}{c.GetComponentInParent<Animator>()?.speed}{c.GetComponent<Collider2D>()?.enabled}";
 
     [Fact]
     public void TheWorldsObjectsFreezeOnPauseAndOnThePlayersTransitions()
@@ -216,13 +216,13 @@ public class WorldTests : EngineTest
         GameObject scenery = Scenes.Root("Scenery");
         scenery.AddComponent<Animator>();
         scenery.AddComponent<MovingBGObject>();
-        Cannon cannon = Add<Cannon>(Scenes.Cannon(8));
+        Cannon cannon = Add<Cannon>(WorldObjects.Cannon(8));
         Component[] parts =
         {
-            Add<MovingPlatform>(Scenes.MovingPlatform(-2, -1, 1)), Add<CyclicPlatform>(Scenes.CyclicPlatform(0, 2)),
-            Add<Bubble>(Scenes.Bubble(2, 0)), Add<UpDownFireball>(Scenes.UpDownFireball(4, -3)),
-            Add<RotatingFireStick>(Scenes.FireStick(6, 2)), Add<TubeTrap>(Scenes.TubeTrap(3, 3)),
-            Add<SpringJumper>(Scenes.Spring(-3)), Add<MovingBGObject>(scenery), Find<Spike>(),
+            Add<MovingPlatform>(WorldObjects.MovingPlatform(-2, -1, 1)), Add<CyclicPlatform>(WorldObjects.CyclicPlatform(0, 2)),
+            Add<Bubble>(WorldObjects.Bubble(2, 0)), Add<UpDownFireball>(WorldObjects.UpDownFireball(4, -3)),
+            Add<RotatingFireStick>(WorldObjects.FireStick(6, 2)), Add<TubeTrap>(WorldObjects.TubeTrap(3, 3)),
+            Add<SpringJumper>(WorldObjects.Spring(-3)), Add<MovingBGObject>(scenery), Find<Spike>(),
             Find<CollectableCoin>(), Find<RewardBox>(), Find<BreakableBlock>(),
         };
         Wait(0.5f);
@@ -270,7 +270,7 @@ public class WorldTests : EngineTest
     public void ATubeTrapFadesAwayWhenAFireballHitsItAndHurtsThePlayerWhoTouchesIt()
     {
         LevelManager level = PlaySuper();
-        GameObject group = Scenes.TubeTrap(-2, -2.4f);
+        GameObject group = WorldObjects.TubeTrap(-2, -2.4f);
         TubeTrap trap = Add<TubeTrap>(group);
         Run("LevelManager SetPlayerShootButtonDown");
         Run("LevelManager SetPlayerShootButtonUp");
@@ -280,7 +280,7 @@ public class WorldTests : EngineTest
         Wait(0.2f);
         Assert.False(trap.gameObject.activeSelf);
         Assert.True(group.activeSelf);
-        Add<TubeTrap>(Scenes.TubeTrap(-6, -2.4f));
+        Add<TubeTrap>(WorldObjects.TubeTrap(-6, -2.4f));
         Wait(0.1f);
         Assert.Equal(States.Super2Normal, Player.playerState);
     }
@@ -289,7 +289,7 @@ public class WorldTests : EngineTest
     public void AnUpDownFireballRisesPastItsTopFallsBelowItsBottomWaitsAndHurts()
     {
         LevelManager level = Play(1);
-        UpDownFireball ball = Add<UpDownFireball>(Scenes.UpDownFireball(-2, -5));
+        UpDownFireball ball = Add<UpDownFireball>(WorldObjects.UpDownFireball(-2, -5));
         Wait(1);
         Assert.InRange(ball.transform.position.y, -3, -2);
         Wait(1);
@@ -301,7 +301,7 @@ public class WorldTests : EngineTest
         Assert.Equal(1, Played("fireball"));
         Wait(0.6f);
         Assert.Equal(2, Played("fireball"));
-        Add<UpDownFireball>(Scenes.UpDownFireball(-6, -5));
+        Add<UpDownFireball>(WorldObjects.UpDownFireball(-6, -5));
         Wait(1);
         Assert.Equal(LevelManager.GameStates.Dying, level.gameState);
     }
@@ -310,7 +310,7 @@ public class WorldTests : EngineTest
     public void AFireStickTakesItsSpriteAndLengthTurnsAndHurts()
     {
         PlaySuper();
-        GameObject stick = Scenes.FireStick(-6, -2.5f);
+        GameObject stick = WorldObjects.FireStick(-6, -2.5f);
         RotatingFireStick fire = stick.GetComponent<RotatingFireStick>();
         (fire.isLong, fire.isSea) = (true, true);
         stick.SetActive(true);
@@ -318,18 +318,18 @@ public class WorldTests : EngineTest
         Wait(0.1f);
         Assert.Equal(States.Super2Normal, Player.playerState);
         Wait(1);
-        float angle = fire.transform.rotation.zDegrees;
+        float angle = fire.transform.rotation.Degrees();
         Wait(0.5f);
-        Assert.InRange(fire.transform.rotation.zDegrees - angle, -46, -44);
+        Assert.InRange(fire.transform.rotation.Degrees() - angle, -46, -44);
     }
 
     [Fact]
     public void ACannonShootsWalkingShellsUntilItIsLeftOfTheViewAndAShellIsStompedOrHurts()
     {
         PlaySuper();
-        Cannon stopped = Add<Cannon>(Scenes.Cannon(-7.5f));
-        Cannon cannon = Add<Cannon>(Scenes.Cannon(0));
-        Scenes.BottomShredder(-6, -8).SetActive(true);
+        Cannon stopped = Add<Cannon>(WorldObjects.Cannon(-7.5f));
+        Cannon cannon = Add<Cannon>(WorldObjects.Cannon(0));
+        WorldObjects.BottomShredder(-6, -8).SetActive(true);
         Wait(1);
         Assert.Equal(1, Played("cannon"));
         Assert.DoesNotContain(stopped.shells, s => s.activeSelf);
@@ -350,7 +350,7 @@ public class WorldTests : EngineTest
     {
         Play(1);
         Monster monster = Find<Monster>();
-        Scenes.BottomShredder(32, -2.5f).SetActive(true);
+        WorldObjects.BottomShredder(32, -2.5f).SetActive(true);
         Wait(0.1f);
         Assert.False(monster.transform.parent.gameObject.activeSelf);
     }
@@ -359,7 +359,7 @@ public class WorldTests : EngineTest
     public void AMovingPlatformCarriesThePlayerUpAndDown()
     {
         Play(1);
-        Add<MovingPlatform>(Scenes.MovingPlatform(-6, -3.25f, -1.25f));
+        Add<MovingPlatform>(WorldObjects.MovingPlatform(-6, -3.25f, -1.25f));
         Wait(1);
         Assert.Equal(-0.5f, Player.transform.position.y, 1);
         Wait(1);
@@ -399,7 +399,7 @@ public class WorldTests : EngineTest
     public void ACyclicPlatformSinksCarryingThePlayerAndComesBackAtTheTop()
     {
         Play(1);
-        Transform platform = Add<CyclicPlatform>(Scenes.CyclicPlatform(-4.5f, -0.95f)).transform;
+        Transform platform = Add<CyclicPlatform>(WorldObjects.CyclicPlatform(-4.5f, -0.95f)).transform;
         JumpRight();
         Wait(0.4f);
         Assert.Equal(-2.75, platform.position.y, 0.05);
@@ -413,7 +413,7 @@ public class WorldTests : EngineTest
     public void ASpringDropsThePlayerThenBouncesIt()
     {
         Play(1);
-        Add<SpringJumper>(Scenes.Spring(-6));
+        Add<SpringJumper>(WorldObjects.Spring(-6));
         Wait(0.35f);
         Assert.True(Player.transform.position.y < -2.6f);
         Wait(0.3f);
@@ -450,7 +450,7 @@ public class WorldTests : EngineTest
         GameObject[] groups =
         {
             parent, Scenes.Spike(-11.4f), Scenes.RewardBox("Box", -11.4f, 0, RewardBox.RewardType.Coin), Scenes.Brick(-11.4f, 0),
-            Scenes.UpDownFireball(-11.4f, 0), Scenes.TubeTrap(-11.4f, 0), Scenes.Spring(-11.4f),
+            WorldObjects.UpDownFireball(-11.4f, 0), WorldObjects.TubeTrap(-11.4f, 0), WorldObjects.Spring(-11.4f),
         };
         Engine.Activate(groups);
         Wait(0.1f);
@@ -461,7 +461,7 @@ public class WorldTests : EngineTest
     public void ABubbleRisesAndComesBackBelowTheViewOnceAboveIt()
     {
         Play(1);
-        Bubble bubble = Add<Bubble>(Scenes.Bubble(0, 12));
+        Bubble bubble = Add<Bubble>(WorldObjects.Bubble(0, 12));
         Vector3 start = bubble.transform.position;
         Assert.InRange(start.x, -2, 2);
         Assert.InRange(bubble.transform.localScale.x, 0.75f, 1);
@@ -497,6 +497,6 @@ public class WorldTests : EngineTest
         glows[1].isRight = true;
         Engine.Activate(glows[0].gameObject, glows[1].gameObject);
         Wait(1);
-        Assert.Equal(new[] { -80.0, 80.0 }, glows.Select(g => System.Math.Round(g.transform.rotation.zDegrees)));
+        Assert.Equal(new[] { -80.0, 80.0 }, glows.Select(g => System.Math.Round(g.transform.rotation.Degrees())));
     }
 }
