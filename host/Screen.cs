@@ -47,7 +47,7 @@ public static class Screen
             PlayerController player = level.player;
             screen.AppendLine($"level {level.levelNumber} {level.gameState}; player at {player.transform.position} {player.playerState}"
                 + (player.isInvincible ? " invincible" : "") + (player.HurtInvincibleTimeLeft > 0 ? " hurt" : "") + $"; camera x {Camera.main.transform.position.x:0.00}");
-            List<string> monsters = Object.FindObjectsOfType<Monster>().Select(m => $"{m.transform.parent.name} at {m.transform.position} "
+            List<string> monsters = Object.FindObjectsOfType<Monster>().Where(m => System.Math.Abs(m.transform.position.y - Camera.main.transform.position.y) < 10).Select(m => $"{m.transform.parent.name} at {m.transform.position} "
                 + (m.isDying ? "dying" : m.frozen ? "frozen" : "moving") + (m is Boss boss ? $" HP {boss.currentHP}/{boss.maxHP}" : "")).ToList();
             if (monsters.Count > 0)
             {
