@@ -22,45 +22,37 @@ namespace UnityEngine
         public override bool Equals(object o) => ReferenceEquals(this, o);
         public override int GetHashCode() => base.GetHashCode();
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            var map = new Dictionary<Object, Object>();
-            GameObject copy = source.CopyInto(map, null);
-            foreach (Object clone in map.Values.ToList())
+        public static T Instantiate<T>(T original) where T : Object => Copy(original, null);
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            Copy(original, copy =>
             {
-                if (clone is Component component)
-                {
-                    component.PointInto(map);
-                }
+                copy.transform.position = position;
+                copy.transform.rotation = rotation;
+            });
+
+        /// <summary>Copies a GameObject with its children and components, points references into the copy at their counterparts, places it, then wakes it.</summary>
+        static T Copy<T>(T original, Action<GameObject> place) where T : Object
+        {
+            var map = new Dictionary<Object, Object>();
+            GameObject copy = ((GameObject)(Object)original).CopyInto(map, null);
+            foreach (Component component in map.Values.OfType<Component>().ToList())
+            {
+                component.PointInto(map);
             }
+            place?.Invoke(copy);
             copy.Wake();
             return (T)map[original];
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            bool wasActive = source.activeSelf;
-            source.activeFlag = false;
-            T copy = Instantiate(original);
-            source.activeFlag = wasActive;
-            GameObject go = copy as GameObject ?? (copy as Component).gameObject;
-            go.transform.position = position;
-            go.transform.rotation = rotation;
-            go.activeFlag = false;
-            go.SetActive(wasActive);
-            return copy;
-        }
-
         public static void Destroy(Object obj)
         {
-            (obj as GameObject ?? (obj as Component)?.gameObject)?.DestroyNow();
+            ((GameObject)obj).DestroyNow();
         }
 
         public static void DontDestroyOnLoad(Object obj)
         {
-            (obj as GameObject ?? (obj as Component).gameObject).transform.Root.gameObject.keptOnLoad = true;
+            ((GameObject)obj).transform.Root.gameObject.keptOnLoad = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
