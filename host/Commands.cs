@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// The typed commands: `OBJECT METHOD [ARG]` presses a button (calls a handler on the named active
-/// object), `key KEY` presses and releases a key, `wait SECONDS` runs the game at 60 frames a
+/// object, unless its Button is not interactable), `key KEY` presses and releases a key, `wait SECONDS` runs the game at 60 frames a
 /// second, `show OBJECT` prints an object.
 /// </summary>
 public static class Commands
@@ -48,6 +48,10 @@ public static class Commands
                 else if (words.Length < 2 || !target.components.OfType<MonoBehaviour>().Any(s => s.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == words[1])))
                 {
                     Console.WriteLine(words[0] + " has no handler " + (words.Length < 2 ? "" : words[1]));
+                }
+                else if (target.GetComponent<UnityEngine.UI.Button>() is UnityEngine.UI.Button button && !button.interactable)
+                {
+                    Console.WriteLine(words[0] + " is not pressable");
                 }
                 else
                 {

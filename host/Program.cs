@@ -13,6 +13,7 @@ public static class Program
         Application.quitting += () => quit = true;
         Scenes.Register();
         Engine.Load(0);
+        Engine.Frame(Commands.FrameTime);
         Console.WriteLine(Screen.Render());
         string line;
         while (!quit && (line = Console.ReadLine()) != null)

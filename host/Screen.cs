@@ -76,7 +76,8 @@ public static class Screen
 
     static void Describe(GameObject go, StringBuilder shown, string indent)
     {
-        shown.AppendLine($"{indent}{go.name}: {(go.activeInHierarchy ? "active" : "inactive")} at {go.transform.position}");
+        shown.AppendLine($"{indent}{go.name}: {(go.activeInHierarchy ? "active" : "inactive")} at {go.transform.position}"
+            + (go.transform is RectTransform rect ? $" size {rect.sizeDelta}" : ""));
         foreach (Component component in go.components)
         {
             string what = component switch
@@ -84,7 +85,8 @@ public static class Screen
                 Text text => $"text \"{text.text}\"" + (text.enabled ? "" : " (hidden)"),
                 Image image => $"image {(image.sprite ? image.sprite.name : "none")}" + (image.enabled ? "" : " (hidden)"),
                 Button button => button.interactable ? "button pressable" : "button not pressable",
-                Animator anim => $"animator speed {anim.speed}" + (anim.GetCurrentAnimatorStateInfo(0).state is string state ? " state " + state : ""),
+                Animator anim => $"animator speed {anim.speed}" + (anim.GetCurrentAnimatorStateInfo(0).state is string state ? " state " + state : "")
+                    + string.Concat(anim.bools.Where(b => b.Value).Select(b => ", " + b.Key)),
                 AudioSource audio => $"audio {(audio.clip ? audio.clip.name : "none")} volume {audio.volume:0.00}" + (audio.isPlaying ? " playing" : ""),
                 Collider2D collider => $"{component.GetType().Name}" + (collider.enabled ? "" : " (off)"),
                 Rigidbody2D body => $"body velocity {body.velocity}" + (body.isKinematic ? " kinematic" : ""),

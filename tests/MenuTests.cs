@@ -116,6 +116,17 @@ public class LevelSelectionTests : EngineTest
     }
 
     [Fact]
+    public void ALockedButtonIsNotPressable()
+    {
+        Load("0B");
+        Run("Level_2 ButtonPressed");
+        Wait(1);
+        Assert.Contains("Level_2 is not pressable", printed.ToString());
+        Assert.Equal("0B", SceneManager.GetActiveScene().name);
+        Assert.NotEqual(2, GameMusicManager.instance.state);
+    }
+
+    [Fact]
     public void TheWorldTheLocksAndTheStarsFollowProgress()
     {
         foreach ((int unlocked, string world) in new[] { (20, "ViewGreenWorld"), (21, "ViewIceWorld"), (40, "ViewIceWorld"), (41, "ViewDesert") })

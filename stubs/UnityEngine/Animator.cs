@@ -14,7 +14,7 @@ namespace UnityEngine
 
         internal List<Clip> clips = new List<Clip>();
         internal string enableState;
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        internal Dictionary<string, bool> bools = new Dictionary<string, bool>();
         Dictionary<int, string> states = new Dictionary<int, string>();
         Dictionary<int, (Clip clip, float time)> running = new Dictionary<int, (Clip, float)>();
 
