@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes
 {
-    public const int PlayerLayer = 8, GroundLayer = 10, CameraLayer = 11, MonsterLayer = 12, PassThroughLayer = 16;
+    public const int PlayerLayer = 8, GroundLayer = 10, CameraLayer = 11, MonsterLayer = 12, MonsterBodyLayer = 13, PassThroughLayer = 16;
 
     /// <summary>Gives the scenes in build order (0A, 0B, then levels 1 to 60) and the physics settings.</summary>
     public static void Register()
@@ -31,6 +31,15 @@ public static class Scenes
             if (layer != CameraLayer)
             {
                 Physics2D.IgnoreLayerCollision(PassThroughLayer, layer);
+            }
+        }
+        // A monster's and a boss's solid body meets only the ground: the player, the food, the
+        // fireballs and other monsters pass it.
+        for (int layer = 0; layer < 32; layer++)
+        {
+            if (layer != GroundLayer)
+            {
+                Physics2D.IgnoreLayerCollision(MonsterBodyLayer, layer);
             }
         }
     }
@@ -471,7 +480,7 @@ public static class Scenes
         fireballAnim.AddClip("isExploding", true, 0.3f).Event("DestroyIt");
         fireball.AddComponent<CircleCollider2D>().radius = 0.25f;
         fireball.GetComponent<CircleCollider2D>().isTrigger = true;
-        fireball.AddComponent<Rigidbody2D>();
+        fireball.AddComponent<Rigidbody2D>().gravityScale = 0;
         fireball.AddComponent<Player_Projectile>().moveSpeed = 12;
 
         PlayerController controller = player.AddComponent<PlayerController>();
@@ -610,11 +619,12 @@ public static class Scenes
         return spike;
     }
 
-    /// <summary>A monster as a scene holds it: a body with the rigidbody, and the script on its child with the trigger, the stomp level and the side cast points.</summary>
+    /// <summary>A monster as a scene holds it: a body with the rigidbody and a solid box, and the script on its child with the trigger, the stomp level and the side cast points.</summary>
     public static T Monster<T>(string name, float x, float moveSpeed) where T : Monster, new()
     {
-        GameObject root = Root(name, x, GroundTop + 0.5f);
+        GameObject root = Root(name, x, GroundTop + 0.5f, layer: MonsterBodyLayer);
         root.AddComponent<Rigidbody2D>();
+        Box(root, 0.9f, 1, false);
         GameObject body = Child(root, name + "Body", tag: "MonsterBallKnock", layer: MonsterLayer);
         body.AddComponent<Animator>();
         body.AddComponent<SpriteRenderer>();
@@ -647,7 +657,7 @@ public static class Scenes
     /// <summary>The boss activator, the boss (inactive until the activator wakes it) and its walls.</summary>
     static void BossFight(List<GameObject> roots, int bossNumber)
     {
-        GameObject bossRoot = Root("Boss", BossActivatorX + 20, GroundTop + 0.75f);
+        GameObject bossRoot = Root("Boss", BossActivatorX + 20, GroundTop + 0.75f, layer: MonsterBodyLayer);
         bossRoot.AddComponent<Rigidbody2D>();
         Box(bossRoot, 1, 1, false);
         GameObject body = Child(bossRoot, "BossBody", layer: MonsterLayer);

@@ -91,6 +91,10 @@ public class MonsterTests : EngineTest
         Wait(0.3f);
         Assert.True(shot.isDying);
         Assert.True(shot.rb2D.velocity.y > 0);
+        Wait(0.5f);
+        Assert.True(shot.transform.position.y > OnGround + 2);
+        Wait(2);
+        Assert.True(shot.transform.position.y < Scenes.GroundTop - 1);
     }
 
     [Fact]
@@ -164,25 +168,28 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void JumpyWaitsJumpsAndLands()
+    public void JumpyWaitsJumpsComesDownAndRestsOnTheGround()
     {
         Play(1);
         Jumpy jumpy = Build<Jumpy>(AtActivator, -1);
-        (jumpy.idleDuration, jumpy.jumpForce, jumpy.minJumpDuration) = (0.5f, 1, 0.1f);
+        (jumpy.idleDuration, jumpy.jumpForce, jumpy.minJumpDuration) = (0.5f, 6, 0.2f);
         Scenes.Set(jumpy, "groundCheck", Scenes.Child(jumpy.gameObject, "GroundCheck", 0, -0.5f).transform);
-        Scenes.Set(jumpy, "CollisionRadius", 0.3f);
+        Scenes.Set(jumpy, "CollisionRadius", 0.1f);
         Scenes.Set(jumpy, "WhatIsGround", (LayerMask)(1 << Scenes.GroundLayer));
         On(jumpy);
         Wait(0.4f);
-        Assert.Equal(AtActivator, jumpy.transform.position.x);
+        Assert.Equal((AtActivator, OnGround), (jumpy.transform.position.x, jumpy.transform.position.y));
         Assert.False(jumpy.isJump);
-        Wait(0.15f);
+        Wait(0.7f);
         Assert.True(jumpy.isJump);
         Assert.True(jumpy.anim.GetBool("isJump"));
-        Assert.True(jumpy.transform.position.x < AtActivator);
-        Wait(0.15f);
+        Assert.InRange(jumpy.transform.position.y, OnGround + 1.5f, OnGround + 2);
+        Wait(0.7f);
         Assert.False(jumpy.isJump);
-        Assert.Equal(Vector2.zero, jumpy.rb2D.velocity);
+        Assert.Equal(OnGround, jumpy.transform.position.y, 3);
+        Assert.InRange(jumpy.transform.position.x, AtActivator - 1.4f, AtActivator - 1);
+        Wait(0.2f);
+        Assert.Equal(OnGround, jumpy.transform.position.y, 3);
     }
 
     [Fact]

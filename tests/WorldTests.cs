@@ -129,21 +129,26 @@ public class WorldTests : EngineTest
     }
 
     [Fact]
-    public void AFoodBoxReleasesOneFoodThatRisesWalksTurnsAtAWallAndMakesTheNormalPlayerSuper()
+    public void AFoodBoxReleasesOneFoodThatRisesWalksOffALedgeTurnsAtAWallAndMakesTheNormalPlayerSuper()
     {
         LevelManager level = Play(1);
-        Scenes.Block("Wall", -2, 0.3f, 1, 1).SetActive(true);
+        Scenes.Block("Wall", 0, Scenes.GroundTop + 0.75f, 1, 1.5f).SetActive(true);
         Box(RewardBox.RewardType.TransformFood);
         Jump();
         Jump();
         Assert.Single(Object.FindObjectsOfType<TransformFood>());
         Assert.Equal(1, Played("collectableAppears"));
-        Walk(0.3f);
-        Wait(1.6f);
+        Wait(0.3f);
         TransformFood food = Find<TransformFood>();
         Assert.True(food.Appeared);
+        float onBox = food.transform.position.y;
+        Wait(1.2f);
+        Assert.InRange(food.transform.position.y, Scenes.GroundTop + 0.39f, onBox - 2);
+        Assert.True(food.transform.position.x > -5);
+        Assert.Equal(2, food.moveSpeed);
+        Wait(1.5f);
         Assert.Equal((-2f, -1f), (food.moveSpeed, food.transform.parent.localScale.x));
-        Jump();
+        Wait(2);
         Assert.Null(Find<TransformFood>());
         Assert.Equal((States.Normal2Super, 1000), (Player.playerState, level.scoreObtainedInLevel));
         Wait(1);
@@ -307,20 +312,20 @@ public class WorldTests : EngineTest
     }
 
     [Fact]
-    public void AFireStickTakesItsSpriteAndLengthTurnsAndHurts()
+    public void AFireStickTakesItsSpriteAndLengthTurnsAndHurtsWhereItHasTurnedTo()
     {
         PlaySuper();
-        GameObject stick = WorldObjects.FireStick(-6, -2.5f);
+        GameObject stick = WorldObjects.FireStick(-6, 0.5f);
         RotatingFireStick fire = stick.GetComponent<RotatingFireStick>();
         (fire.isLong, fire.isSea) = (true, true);
         stick.SetActive(true);
         Assert.Equal(("long_sea", 3f, 1.5f), (fire.spriteRend.sprite.name, fire.boxCol.size.x, fire.boxCol.offset.x));
-        Wait(0.1f);
-        Assert.Equal(States.Super2Normal, Player.playerState);
-        Wait(1);
-        float angle = fire.transform.rotation.Degrees();
         Wait(0.5f);
-        Assert.InRange(fire.transform.rotation.Degrees() - angle, -46, -44);
+        Assert.InRange(fire.transform.rotation.Degrees(), -46, -44);
+        Wait(0.2f);
+        Assert.Equal(States.Super, Player.playerState);
+        Wait(0.4f);
+        Assert.Equal(States.Super2Normal, Player.playerState);
     }
 
     [Fact]
