@@ -319,7 +319,7 @@ public static class Scenes
     #region A level
 
     /// <summary>Where the level's pieces stand, in world units: the ground's top is at -3.</summary>
-    public const float GroundTop = -3f, PlayerStartX = -6f, BoxY = -0.7f, FlagX = 75f, BossActivatorX = 58f;
+    public const float GroundTop = -3f, PlayerStartX = -6f, BoxY = -0.7f, FlagX = 75f, BossActivatorX = 58f, PitLeft = 53f, PitRight = 67f;
 
     static void Level(int n)
     {
@@ -336,7 +336,16 @@ public static class Scenes
         LevelManager levelManager = LevelManagerObject(roots, n);
 
         roots.Add(Player(levelManager));
-        roots.Add(Block("Ground", 60, GroundTop - 1, 160, 2));
+        if (n % 10 == 6)
+        {
+            // Two grounds with the pit between them.
+            roots.Add(Block("Ground", PitLeft - 36.5f, GroundTop - 1, 73, 2));
+            roots.Add(Block("Ground", PitRight + 36.5f, GroundTop - 1, 73, 2));
+        }
+        else
+        {
+            roots.Add(Block("Ground", 60, GroundTop - 1, 160, 2));
+        }
         foreach (float x in new[] { 0f, 1f, 2f })
         {
             roots.Add(Coin(x, GroundTop + 0.5f));
@@ -355,6 +364,17 @@ public static class Scenes
         {
             BossFight(roots, n / 20);
         }
+        else if (n % 10 == 5)
+        {
+            UnderWater(roots);
+        }
+        else
+        {
+            WorldSet(roots, n % 10);
+        }
+        roots.Add(Scenery());
+        roots.Add(Background());
+        roots.Add(BottomShredder(60, -10));
         roots.Add(Flag(FlagX));
         Engine.Activate(roots.ToArray());
     }
@@ -517,7 +537,7 @@ public static class Scenes
 
     #endregion
 
-    #region World objects (tests add them as a scene would hold them)
+    #region World objects
 
     /// <summary>Solid ground, a wall or a platform that the player and the monsters meet.</summary>
     public static GameObject Block(string name, float x, float y, float width, float height)
@@ -620,9 +640,11 @@ public static class Scenes
     }
 
     /// <summary>A monster as a scene holds it: a body with the rigidbody and a solid box, and the script on its child with the trigger, the stomp level and the side cast points.</summary>
-    public static T Monster<T>(string name, float x, float moveSpeed) where T : Monster, new()
+    public static T Monster<T>(string name, float x, float moveSpeed, float y = GroundTop + 0.5f) where T : Monster, new()
     {
-        GameObject root = Root(name, x, GroundTop + 0.5f, layer: MonsterBodyLayer);
+        GameObject root = Root(name, x, y, layer: MonsterBodyLayer);
+        // It faces the way it walks, so its side cast looks ahead.
+        root.transform.localScale = new Vector3(moveSpeed > 0 ? -1 : 1, 1, 1);
         root.AddComponent<Rigidbody2D>();
         Box(root, 0.9f, 1, false);
         GameObject body = Child(root, name + "Body", tag: "MonsterBallKnock", layer: MonsterLayer);
@@ -688,6 +710,257 @@ public static class Scenes
         bossActivator.boss = boss;
         bossActivator.bossGameObject = bossRoot;
         roots.AddRange(new[] { left, right, bossRoot, activator });
+    }
+
+    /// <summary>A platform on the ground's layer that shuttles between the two heights, carrying the player who stands on it.</summary>
+    public static GameObject MovingPlatform(float x, float y, float topY)
+    {
+        GameObject group = Root("MovingPlatformGroup", x, y);
+        GameObject platform = Child(group, "MovingPlatform", layer: GroundLayer);
+        Box(platform, 2, 0.5f, false);
+        MovingPlatform moving = platform.AddComponent<MovingPlatform>();
+        moving.Position1 = Child(group, "Top", 0, topY - y).transform;
+        moving.Position2 = Child(group, "Bottom").transform;
+        moving.moveSpeed = 2;
+        moving.isMoving = true;
+        return group;
+    }
+
+    /// <summary>A platform that sinks and comes back at the top (its script's own heights and speed).</summary>
+    public static GameObject CyclicPlatform(float x, float y)
+    {
+        GameObject platform = Block("CyclicPlatform", x, y, 2, 0.5f);
+        platform.AddComponent<CyclicPlatform>();
+        return platform;
+    }
+
+    /// <summary>A spring on the ground's layer with its foot detector on top; its clip drops the player three times, then bounces it.</summary>
+    public static GameObject Spring(float x)
+    {
+        GameObject spring = Block("Spring", x, GroundTop - 0.25f, 1, 0.5f);
+        Animator anim = spring.AddComponent<Animator>();
+        anim.AddClip("isStepped", true, 0.4f).Event("PlayerDrops1", 0.1f).Event("PlayerDrops2", 0.2f).Event("PlayerDrops3", 0.3f).Event("PlayerBounces");
+        SpringJumper jumper = spring.AddComponent<SpringJumper>();
+        (jumper.dropdistance1, jumper.dropdistance2, jumper.dropdistance3, jumper.jumpForce) = (0.1f, 0.1f, 0.1f, 20);
+        Box(Child(spring, "FootDetector", 0, 0.25f), 0.8f, 0.8f, true).gameObject.AddComponent<Spring_Foot_Detector>();
+        return spring;
+    }
+
+    /// <summary>A fireball that waits at its lowest point, shoots up past its highest and drops back; the group holds both points.</summary>
+    public static GameObject UpDownFireball(float x, float y)
+    {
+        GameObject group = Root("UpDownFireballGroup", x, y);
+        GameObject fireball = Child(group, "UpDownFireball");
+        fireball.AddComponent<Animator>();
+        Box(fireball, 0.5f, 0.5f, true);
+        UpDownFireball script = fireball.AddComponent<UpDownFireball>();
+        script.lowestPosition = Child(group, "Lowest").transform;
+        script.highestPosition = Child(group, "Highest", 0, 4).transform;
+        script.moveSpeed = 3;
+        script.waitDuration = 1;
+        return group;
+    }
+
+    public static GameObject FireStick(float x, float y)
+    {
+        GameObject stick = Root("RotatingFireStick", x, y);
+        stick.AddComponent<SpriteRenderer>();
+        Box(stick, 1, 0.3f, true);
+        RotatingFireStick script = stick.AddComponent<RotatingFireStick>();
+        (script.long_ground, script.short_ground, script.long_sea, script.short_sea) = (new Sprite("long_ground"), new Sprite("short_ground"), new Sprite("long_sea"), new Sprite("short_sea"));
+        (script.longColOffset, script.longColSize, script.shortColOffset, script.shortColSize) = (1.5f, 3, 0.75f, 1.5f);
+        script.rotateVelocity = 90;
+        script.isClockWise = true;
+        return stick;
+    }
+
+    /// <summary>A cannon on the ground's layer that shoots shells walking left; a shell is stomped from above its StompPos.</summary>
+    public static GameObject Cannon(float x)
+    {
+        GameObject cannon = Block("Cannon", x, GroundTop + 0.5f, 1, 1);
+        cannon.AddComponent<SpriteRenderer>();
+        GameObject shell = Prefab("Shell");
+        shell.AddComponent<Rigidbody2D>().isKinematic = true;
+        Box(shell, 0.8f, 0.8f, true);
+        Shell shellScript = shell.AddComponent<Shell>();
+        shellScript.stompPos = Child(shell, "StompPos", 0, 0.2f).transform;
+        (shellScript.moveSpeed, shellScript.fallSpeed, shellScript.PlayerBounceForce) = (-3, -5, 10);
+        Cannon script = cannon.AddComponent<Cannon>();
+        script.cannonNo = 1;
+        (script.normalSprite, script.iceSprite) = (new Sprite("cannon"), new Sprite("cannon_ice"));
+        script.shell = shell;
+        script.shellSpawnPos = Child(cannon, "ShellSpawn", -0.9f, 0).transform;
+        script.ShootGapDuration = 2;
+        return cannon;
+    }
+
+    /// <summary>A trap hanging from its tube, in its group (a shredder removes the group); a fireball or an invincible player kills it.</summary>
+    public static GameObject TubeTrap(float x, float y)
+    {
+        GameObject group = Root("TubeTrapGroup", x, y);
+        GameObject tube = Child(group, "Tube", 0, 1, layer: GroundLayer);
+        Box(tube, 1, 1, false);
+        GameObject trap = Child(tube, "TubeTrap", 0, -1, tag: "MovingObstacle_Killed_By_Ball_Swipe");
+        trap.AddComponent<Animator>();
+        trap.AddComponent<SpriteRenderer>();
+        Box(trap, 0.6f, 0.6f, true);
+        TubeTrap script = trap.AddComponent<TubeTrap>();
+        script.FadeRate = 0.1f;
+        script.ScoreValue = 200;
+        return group;
+    }
+
+    public static GameObject Bubble(float x, float y)
+    {
+        GameObject bubble = Root("Bubble", x, y);
+        bubble.AddComponent<SpriteRenderer>();
+        Box(bubble, 0.3f, 0.3f, true);
+        bubble.AddComponent<Bubble>();
+        return bubble;
+    }
+
+    /// <summary>A shredder below the level, on the camera's layer so that it also meets pass-through objects.</summary>
+    public static GameObject BottomShredder(float x, float y)
+    {
+        GameObject shredder = Root("BottomShredder", x, y, "Bottom_Shredder", CameraLayer);
+        Box(shredder, 200, 1, true);
+        shredder.AddComponent<bottomShredder>();
+        return shredder;
+    }
+
+    /// <summary>A point that a script moves its object to or turns at.</summary>
+    static Transform Marker(List<GameObject> roots, string name, float x, float y = GroundTop + 0.5f)
+    {
+        GameObject marker = Root(name, x, y);
+        roots.Add(marker);
+        return marker.transform;
+    }
+
+    /// <summary>A monster that flies or swims between two points.</summary>
+    static T Looping<T>(List<GameObject> roots, string name, float x1, float x2, float y, float moveSpeed) where T : LoopingMonster, new()
+    {
+        T looper = Monster<T>(name, x1, moveSpeed, y);
+        looper.Position1 = Marker(roots, name + "Point1", x1, y);
+        looper.Position2 = Marker(roots, name + "Point2", x2, y);
+        roots.Add(looper.transform.parent.gameObject);
+        return looper;
+    }
+
+    static void Add(List<GameObject> roots, Monster monster) => roots.Add(monster.transform.parent.gameObject);
+
+    /// <summary>The objects that a level adds in the free stretch between its last wall and the flag, by its number's last digit.</summary>
+    static void WorldSet(List<GameObject> roots, int digit)
+    {
+        switch (digit)
+        {
+            case 2:
+                Jumpy jumpy = Monster<Jumpy>("Jumpy", 54, -1);
+                (jumpy.idleDuration, jumpy.jumpForce, jumpy.minJumpDuration) = (1, 6, 0.2f);
+                Set(jumpy, "groundCheck", Child(jumpy.gameObject, "GroundCheck", 0, -0.5f).transform);
+                Set(jumpy, "CollisionRadius", 0.1f);
+                Set(jumpy, "WhatIsGround", (LayerMask)(1 << GroundLayer));
+                Add(roots, jumpy);
+                roots.Add(Block("PenguinBlock", 63, GroundTop + 0.5f, 6, 1));
+                Penguin penguin = Monster<Penguin>("Penguin", 63, -1.5f, GroundTop + 1.5f);
+                penguin.isSmart = true;
+                (penguin.leftmost, penguin.rightmost) = (Marker(roots, "PenguinLeft", 60.8f), Marker(roots, "PenguinRight", 65.2f));
+                Add(roots, penguin);
+                break;
+            case 3:
+                Add(roots, Monster<Monster>("NearMonster", 7, 1.5f));
+                Looping<Birdy>(roots, "Birdy", 53, 57, -0.5f, 2);
+                Looping<Wasp>(roots, "Wasp", 60, 64, 0, 2);
+                Add(roots, Monster<Rabbit>("Rabbit", 67, -2));
+                Add(roots, Monster<Shroom>("Shroom", 71, -1.5f));
+                break;
+            case 4:
+                roots.Add(TubeTrap(55, GroundTop + 0.7f));
+                roots.Add(Cannon(64));
+                break;
+            case 6:
+                roots.Add(MovingPlatform(55, GroundTop - 0.25f, GroundTop + 1.75f));
+                GameObject falling = Block("FallingPlatform", 59.5f, GroundTop - 0.25f, 2, 0.5f);
+                falling.AddComponent<Falling_Platform>().YVelocity = -2;
+                roots.Add(falling);
+                roots.Add(CyclicPlatform(64, GroundTop + 2));
+                GameObject pit = Root("PitFloor", (PitLeft + PitRight) / 2, GroundTop - 2.5f);
+                Box(pit, PitRight - PitLeft, 1, true);
+                pit.AddComponent<Player_Killer>();
+                roots.Add(pit);
+                break;
+            case 7:
+                roots.Add(Spring(54));
+                roots.Add(UpDownFireball(60, GroundTop - 2));
+                GameObject stick = FireStick(66, GroundTop + 2);
+                stick.GetComponent<RotatingFireStick>().isLong = true;
+                roots.Add(stick);
+                break;
+            case 8:
+                Looping<BombBird>(roots, "BombBird", 53, 57, -0.5f, 2);
+                Add(roots, Monster<Spiky>("Spiky", 60, -1.5f));
+                roots.Add(Block("Ledge", 66, GroundTop + 0.5f, 4, 1));
+                Add(roots, Monster<Monster>("DumbMonster", 65, 1.5f, GroundTop + 1.5f));
+                GameObject killBox = Root("KillMonsterBox", 69.5f, GroundTop + 0.5f);
+                Box(killBox, 1, 1, true);
+                killBox.AddComponent<KillMonsterBox>();
+                roots.Add(killBox);
+                break;
+            case 9:
+                GameObject hidden = RewardBox("HiddenBox", 54, BoxY, global::RewardBox.RewardType.Coin);
+                hidden.transform.GetChild(0).GetChild(0).GetComponent<RewardBox>().appearance = 10;
+                roots.Add(hidden);
+                roots.Add(RewardBox("StarBox", 58, BoxY, global::RewardBox.RewardType.Invincible));
+                GameObject group = Root("ActivationGroup", 64, 0);
+                GameObject trigger = Child(group, "ActivationTrigger", 0, GroundTop + 0.5f);
+                Box(trigger, 1, 1, true);
+                ObjectActivationTrigger activation = trigger.AddComponent<ObjectActivationTrigger>();
+                activation.targetObject = Monster<Monster>("ReleasedMonster", 64, -1.5f).transform.parent.gameObject;
+                activation.targetObject.transform.SetParent(trigger.transform);
+                roots.Add(group);
+                GameObject shredded = Root("ShreddedGroup", 52, GroundTop + 2);
+                Box(Child(shredded, "ShreddedPiece"), 1, 1, true).gameObject.AddComponent<ParentShredder>();
+                roots.Add(shredded);
+                break;
+        }
+    }
+
+    /// <summary>What the levels under water add, within the first screens.</summary>
+    static void UnderWater(List<GameObject> roots)
+    {
+        Octopus octopus = Monster<Octopus>("Octopus", 15, 0);
+        octopus.highestpositionA = Marker(roots, "OctopusTopA", 15, GroundTop + 3);
+        octopus.highestpositionB = Marker(roots, "OctopusTopB", 15, GroundTop + 4);
+        octopus.lowestPosition = Marker(roots, "OctopusBottom", 15);
+        octopus.highestPosition = octopus.highestpositionA;
+        Add(roots, octopus);
+        Add(roots, Monster<Fishy>("Fishy", 20, -2, GroundTop + 2));
+        Looping<Seahorse>(roots, "Seahorse", 21, 25, GroundTop + 3, 1.5f);
+        foreach (float x in new[] { 4f, 10f, 16f })
+        {
+            roots.Add(Bubble(x, GroundTop));
+        }
+    }
+
+    /// <summary>A scenery object with its looping clip.</summary>
+    static GameObject Scenery()
+    {
+        GameObject scenery = Root("Scenery", 10, 3);
+        scenery.AddComponent<Animator>();
+        scenery.AddComponent<MovingBGObject>();
+        return scenery;
+    }
+
+    /// <summary>Three background tiles that follow the camera at half its speed.</summary>
+    static GameObject Background()
+    {
+        GameObject background = Root("Background");
+        foreach (float x in new[] { -10f, 0f, 10f })
+        {
+            Child(background, "Tile", x);
+        }
+        ScrollingBackground scrolling = background.AddComponent<ScrollingBackground>();
+        (scrolling.backgroundLength, scrolling.ParallaxSpeed) = (10, 0.5f);
+        return background;
     }
 
     public static GameObject Flag(float x)
