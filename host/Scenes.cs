@@ -791,6 +791,7 @@ public static class Scenes
         script.shell = shell;
         script.shellSpawnPos = Child(cannon, "ShellSpawn", -0.9f, 0).transform;
         script.ShootGapDuration = 2;
+        script.shellCount = 15;
         return cannon;
     }
 
@@ -868,8 +869,8 @@ public static class Scenes
                 break;
             case 3:
                 Add(roots, Monster<Monster>("NearMonster", 7, 1.5f));
-                Looping<Birdy>(roots, "Birdy", 53, 57, -0.5f, 2);
-                Looping<Wasp>(roots, "Wasp", 60, 64, 0, 2);
+                Looping<Birdy>(roots, "Birdy", 53, 57, GroundTop + 1.8f, 2);
+                Looping<Wasp>(roots, "Wasp", 60, 64, GroundTop + 1.8f, 2);
                 Add(roots, Monster<Rabbit>("Rabbit", 67, -2));
                 Add(roots, Monster<Shroom>("Shroom", 71, -1.5f));
                 break;
@@ -879,7 +880,7 @@ public static class Scenes
                 break;
             case 6:
                 roots.Add(MovingPlatform(55, GroundTop - 0.25f, GroundTop + 1.75f));
-                GameObject falling = Block("FallingPlatform", 59.5f, GroundTop - 0.25f, 2, 0.5f);
+                GameObject falling = Block("FallingPlatform", 58.5f, GroundTop + 0.25f, 2, 0.5f);
                 falling.AddComponent<Falling_Platform>().YVelocity = -2;
                 roots.Add(falling);
                 roots.Add(CyclicPlatform(64, GroundTop + 2));
@@ -896,11 +897,11 @@ public static class Scenes
                 roots.Add(stick);
                 break;
             case 8:
-                Looping<BombBird>(roots, "BombBird", 53, 57, -0.5f, 2);
+                Looping<BombBird>(roots, "BombBird", 53, 57, GroundTop + 1.8f, 2);
                 Add(roots, Monster<Spiky>("Spiky", 60, -1.5f));
                 roots.Add(Block("Ledge", 66, GroundTop + 0.5f, 4, 1));
                 Add(roots, Monster<Monster>("DumbMonster", 65, 1.5f, GroundTop + 1.5f));
-                GameObject killBox = Root("KillMonsterBox", 69.5f, GroundTop + 0.5f);
+                GameObject killBox = Root("KillMonsterBox", 70.5f, GroundTop + 0.5f);
                 Box(killBox, 1, 1, true);
                 killBox.AddComponent<KillMonsterBox>();
                 roots.Add(killBox);
@@ -910,6 +911,8 @@ public static class Scenes
                 hidden.transform.GetChild(0).GetChild(0).GetComponent<RewardBox>().appearance = 10;
                 roots.Add(hidden);
                 roots.Add(RewardBox("StarBox", 58, BoxY, global::RewardBox.RewardType.Invincible));
+                // A step beside the box: from it the player jumps onto the box, where the food waits.
+                roots.Add(Block("StarStep", 60.5f, GroundTop + 0.5f, 1, 1));
                 GameObject group = Root("ActivationGroup", 64, 0);
                 GameObject trigger = Child(group, "ActivationTrigger", 0, GroundTop + 0.5f);
                 Box(trigger, 1, 1, true);
