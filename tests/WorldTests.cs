@@ -3,15 +3,21 @@ using UnityEngine;
 using Xunit;
 using States = PlayerController.PlayerStates;
 
-/// <summary>J11 coins, boxes and food; J12 hazards, platforms and scenery.</summary>
+/// <summary>J11 coins, boxes and food; J12 hazards, platforms and scenery, each in the level that holds it.</summary>
 public class WorldTests : EngineTest
 {
     static PlayerController Player => Find<PlayerController>();
 
-    static T Add<T>(GameObject root) where T : Component
+    /// <summary>
+    /// Puts the player at x with its feet at the given height (the ground's by default) and the camera at x + 1.42,
+    /// where it follows a walk, then lets a frame pass. The activator and the left shredder jump with the camera:
+    /// they meet what is at their new place only.
+    /// </summary>
+    static void GoTo(float x, float feet = Scenes.GroundTop)
     {
-        root.SetActive(true);
-        return root.GetComponentInChildren<T>();
+        Camera.main.transform.position = new Vector3(x + 1.42f, 0, 0);
+        Player.transform.position = new Vector3(x, feet + 0.5f, 0);
+        Wait(0.02f);
     }
 
     static void Jump()
@@ -21,27 +27,34 @@ public class WorldTests : EngineTest
         Run("LevelManager SetPlayerJumpButtonUp");
     }
 
-    static void Walk(float seconds)
+    static void Walk(float seconds, string way = "Right")
     {
-        Run("LevelManager SetPlayerIsMoveRight");
+        Run("LevelManager SetPlayerIsMove" + way);
         Wait(seconds);
-        Run("LevelManager SetPlayerNotMoveRight");
+        Run("LevelManager SetPlayerNotMove" + way);
+    }
+
+    static void JumpWalking(float seconds, string way = "Right")
+    {
+        Run("LevelManager SetPlayerJumpButtonDown");
+        Walk(seconds, way);
+        Run("LevelManager SetPlayerJumpButtonUp");
     }
 
     static int Played(string clip) => AudioSource.oneShots.Count(s => s.clip.name == clip);
 
-    static RewardBox Box(RewardBox.RewardType type, float x = -6, int appearance = 0)
+    /// <summary>Plays the level with the super player, as after a new start of the program.</summary>
+    static LevelManager PlaySuper(int level)
     {
-        GameObject group = Scenes.RewardBox("Box", x, Scenes.BoxY, type);
-        group.transform.GetChild(0).GetChild(0).GetComponent<RewardBox>().appearance = appearance;
-        return Add<RewardBox>(group);
+        Restart();
+        PlayerPrefs.SetInt("superPlayer", 1);
+        return Play(level);
     }
 
-    static LevelManager PlaySuper()
-    {
-        PlayerPrefs.SetInt("superPlayer", 1);
-        return Play(1);
-    }
+    static RewardBox Box(string group) => GameObject.Find(group).GetComponentInChildren<RewardBox>();
+
+    /// <summary>A rotation's angle about z, in degrees.</summary>
+    static float Degrees(Quaternion rotation) => (float)(2 * System.Math.Atan2(rotation.z, rotation.w) * 180 / System.Math.PI);
 
     [Fact]
     public void LevelOneCountsItsCoinsAndPaysForCoinsAndKnocks()
@@ -62,15 +75,13 @@ public class WorldTests : EngineTest
     }
 
     [Fact]
-    public void ACoinPaysOnceAndGlittersWhileTheWorldRuns()
+    public void ACoinPaysOnceAndGlittersWhileTheWorldRunsAndTheLeftShredderTakesTheOthers()
     {
         LevelManager level = Play(1);
-        GameObject coin = Scenes.Coin(-6, -2.5f);
-        Add<CollectableCoin>(coin);
-        Assert.Equal(7, LevelManager.coinsThisLevel);
-        Wait(0.1f);
+        GameObject[] coins = Object.FindObjectsOfType<CollectableCoin>().Select(c => c.gameObject).ToArray();
+        GoTo(0);
         GameObject glitter = Find<Coin_Glitter>().gameObject;
-        Assert.False(coin.activeSelf);
+        Assert.Single(coins, c => !c.activeSelf);
         Assert.Equal((1, 100, 1), (level.coinsObtainedThisLevel, level.scoreObtainedInLevel, Played("floatingCoinCollected")));
         Run("LevelManager PauseGame");
         Wait(1);
@@ -79,21 +90,24 @@ public class WorldTests : EngineTest
         Wait(0.6f);
         Assert.False(glitter.activeSelf);
 
-        GameObject shredded = Scenes.Coin(-11.4f, 0);
-        shredded.SetActive(true);
-        Wait(0.1f);
-        Assert.False(shredded.activeSelf);
+        GoTo(11.4f);
+        Assert.DoesNotContain(coins, c => c.activeSelf);
         Assert.Equal(1, level.coinsObtainedThisLevel);
     }
 
     [Fact]
-    public void ACoinBoxPaysAFlyingCoinAKnockUntilItsKnocksOrItsTimeRunOut()
+    public void ACoinBoxPaysAFlyingCoinAKnockUntilItsKnocksOrItsTimeRunOutOnePerCooldown()
     {
         LevelManager level = Play(1);
-        RewardBox box = Box(RewardBox.RewardType.Coin);
-        box.knocksLeft = 2;
-        Jump();
+        RewardBox box = Box("CoinBox");
+        GoTo(6);
+        Run("LevelManager SetPlayerJumpButtonDown");
+        Wait(0.1f);
         Assert.Single(box.flyingCoins, c => c.activeSelf);
+        Run("LevelManager SetPlayerJumpButtonUp");
+        GoTo(6);
+        Jump();
+        Assert.Equal(1, level.coinsObtainedThisLevel);
         Run("LevelManager PauseGame");
         Wait(1);
         Assert.Single(box.flyingCoins, c => c.activeSelf);
@@ -102,38 +116,40 @@ public class WorldTests : EngineTest
         Assert.DoesNotContain(box.flyingCoins, c => c.activeSelf);
         Jump();
         Jump();
-        Assert.Equal(2, level.coinsObtainedThisLevel);
+        Jump();
+        Assert.Equal((3, 0), (level.coinsObtainedThisLevel, box.knocksLeft));
         Assert.True(box.parentAnim.GetBool("isExhausted"));
 
-        box.transform.parent.parent.gameObject.SetActive(false);
-        box = Box(RewardBox.RewardType.Coin);
-        box.ExpiryDuration = 1;
-        Assert.Equal(6 + 3 + 3, LevelManager.coinsThisLevel);
+        level = Play(1);
+        box = Box("CoinBox");
+        GoTo(6);
         Jump();
-        Wait(1);
+        Wait(5);
         Jump();
         Jump();
-        Assert.Equal(4, level.coinsObtainedThisLevel);
-        Assert.Equal(1, box.knocksLeft);
+        Assert.Equal((2, 1), (level.coinsObtainedThisLevel, box.knocksLeft));
+        Assert.True(box.expired);
     }
 
     [Fact]
-    public void AHiddenBoxShowsOnItsFirstKnockAndTheCooldownLetsOneBoxOfTwoPay()
+    public void LevelNinesHiddenBoxShowsOnItsFirstKnock()
     {
-        LevelManager level = Play(1);
-        RewardBox[] boxes = { Box(RewardBox.RewardType.Coin, -6.5f, 10), Box(RewardBox.RewardType.Coin, -5.5f, 10) };
-        Assert.All(boxes, b => Assert.True(b.isHidden));
+        LevelManager level = Play(9);
+        RewardBox box = Box("HiddenBox");
+        Assert.True(box.isHidden);
+        Assert.False(box.parentAnim.GetBool("isActive"));
+        GoTo(54);
         Jump();
+        Assert.False(box.isHidden);
+        Assert.True(box.parentAnim.GetBool("isActive"));
         Assert.Equal(1, level.coinsObtainedThisLevel);
-        Assert.Single(boxes, b => !b.isHidden && b.parentAnim.GetBool("isActive"));
     }
 
     [Fact]
     public void AFoodBoxReleasesOneFoodThatRisesWalksOffALedgeTurnsAtAWallAndMakesTheNormalPlayerSuper()
     {
         LevelManager level = Play(1);
-        Scenes.Block("Wall", 0, Scenes.GroundTop + 0.75f, 1, 1.5f).SetActive(true);
-        Box(RewardBox.RewardType.TransformFood);
+        GoTo(12);
         Jump();
         Jump();
         Assert.Single(Object.FindObjectsOfType<TransformFood>());
@@ -144,10 +160,12 @@ public class WorldTests : EngineTest
         float onBox = food.transform.position.y;
         Wait(1.2f);
         Assert.InRange(food.transform.position.y, Scenes.GroundTop + 0.39f, onBox - 2);
-        Assert.True(food.transform.position.x > -5);
+        Assert.True(food.transform.position.x > 13);
         Assert.Equal(2, food.moveSpeed);
-        Wait(1.5f);
+        // It turns at the wall at 26 and comes back to the player.
+        Wait(5.5f);
         Assert.Equal((-2f, -1f), (food.moveSpeed, food.transform.parent.localScale.x));
+        GoTo(20);
         Wait(2);
         Assert.Null(Find<TransformFood>());
         Assert.Equal((States.Normal2Super, 1000), (Player.playerState, level.scoreObtainedInLevel));
@@ -156,30 +174,27 @@ public class WorldTests : EngineTest
     }
 
     [Fact]
-    public void InvincibleFoodRisesAndMakesThePlayerInvincibleForFiveHundredPoints()
+    public void LevelNinesStarBoxReleasesFoodOnItThatMakesThePlayerInvincibleForFiveHundredPoints()
     {
-        LevelManager level = Play(1);
-        RewardBox box = Box(RewardBox.RewardType.Invincible);
-        box.spawnPoint.localPosition = new Vector3(1.5f, -2.3f, 0);
-        Jump();
+        LevelManager level = Play(9);
+        GoTo(58);
         Jump();
         Assert.Equal(1, Played("collectableAppears"));
-        Scenes.Spike(-3).SetActive(true);
-        Walk(1);
+        Wait(0.5f);
+        // From the step right of the box, a jump to the left lands on the box, where the food waits.
+        GoTo(60.5f, Scenes.GroundTop + 1);
+        JumpWalking(0.7f, "Left");
         Assert.True(Player.isInvincible);
         Assert.Null(Find<InvincibleFood>());
         Assert.Equal(500, level.scoreObtainedInLevel);
-        Wait(1);
-        Assert.True(Player.transform.position.x > -3);
-        Assert.Equal(LevelManager.GameStates.InGame, level.gameState);
     }
 
     [Fact]
     public void ABrickBumpsForTheNormalPlayerAndBreaksForTheSuperOne()
     {
         LevelManager level = Play(1);
-        GameObject group = Scenes.Brick(-6, Scenes.BoxY);
-        Animator anim = Add<Animator>(group);
+        Animator anim = Find<BreakableBlock>().parentAnim;
+        GoTo(18);
         Run("LevelManager SetPlayerJumpButtonDown");
         Wait(0.1f);
         Assert.True(anim.GetBool("isJump"));
@@ -187,13 +202,15 @@ public class WorldTests : EngineTest
         Run("LevelManager SetPlayerJumpButtonUp");
         Assert.False(anim.GetBool("isJump"));
         Assert.Equal((1, 0), (Played("brickBumped"), level.scoreObtainedInLevel));
-        Player.UpgradeToSuper();
-        Wait(1.1f);
+
+        level = PlaySuper(1);
+        anim = Find<BreakableBlock>().parentAnim;
+        GoTo(18);
         Jump();
         Assert.Equal((1, 50), (Played("brickSmashed"), level.scoreObtainedInLevel));
         Assert.False(anim.GetComponent<BoxCollider2D>().enabled);
         Wait(0.5f);
-        Assert.False(group.activeSelf);
+        Assert.False(anim.transform.parent.gameObject.activeSelf);
     }
 
     [Fact]
@@ -212,117 +229,100 @@ public class WorldTests : EngineTest
     }
 
     static string State(Component c) =>
-        $"{c.transform.position}{c.transform.rotation.Degrees():0.0}{c.GetComponentInParent<Animator>()?.speed}{c.GetComponent<Collider2D>()?.enabled}";
+        $"{c.transform.position}{Degrees(c.transform.rotation):0.0}{c.GetComponentInParent<Animator>()?.speed}{c.GetComponent<Collider2D>()?.enabled}";
 
     [Fact]
     public void TheWorldsObjectsFreezeOnPauseAndOnThePlayersTransitions()
     {
-        PlaySuper();
-        GameObject scenery = Scenes.Root("Scenery");
-        scenery.AddComponent<Animator>();
-        scenery.AddComponent<MovingBGObject>();
-        Cannon cannon = Add<Cannon>(WorldObjects.Cannon(8));
-        Component[] parts =
+        foreach (int n in new[] { 4, 6, 7 })
         {
-            Add<MovingPlatform>(WorldObjects.MovingPlatform(-2, -1, 1)), Add<CyclicPlatform>(WorldObjects.CyclicPlatform(0, 2)),
-            Add<Bubble>(WorldObjects.Bubble(2, 0)), Add<UpDownFireball>(WorldObjects.UpDownFireball(4, -3)),
-            Add<RotatingFireStick>(WorldObjects.FireStick(6, 2)), Add<TubeTrap>(WorldObjects.TubeTrap(3, 3)),
-            Add<SpringJumper>(WorldObjects.Spring(-3)), Add<MovingBGObject>(scenery), Find<Spike>(),
-            Find<CollectableCoin>(), Find<RewardBox>(), Find<BreakableBlock>(),
-        };
-        Wait(0.5f);
-        parts = parts.Append(cannon.shells[0].transform).ToArray();
-        string[] Snap() => parts.Select(State).ToArray();
+            PlaySuper(n);
+            // A cannon's freeze shows in its shells, an untouched falling platform has nothing to stop.
+            Component[] parts = Object.FindObjectsOfType<MovableWorldObject>().Where(o => !(o is Cannon || o is Falling_Platform)).ToArray();
+            string[] Snap() => parts.Select(State).ToArray();
 
-        Run("LevelManager PauseGame");
-        string[] frozen = Snap();
-        Wait(1);
-        Assert.Equal(frozen, Snap());
-        Run("LevelManager UnPauseGame");
-        Wait(0.6f);
-        Assert.All(frozen.Zip(Snap()), p => Assert.NotEqual(p.First, p.Second));
+            Run("LevelManager PauseGame");
+            string[] frozen = Snap();
+            Wait(1);
+            Assert.Equal(frozen, Snap());
+            Run("LevelManager UnPauseGame");
+            Wait(0.6f);
+            Assert.All(frozen.Zip(Snap()), p => Assert.NotEqual(p.First, p.Second));
 
-        Scenes.Spike(-6).SetActive(true);
-        Wait(0.1f);
-        Assert.Equal((States.Super2Normal, 1), (Player.playerState, Played("TransitDown")));
-        frozen = Snap();
-        Wait(0.5f);
-        Assert.Equal(frozen, Snap());
-        Wait(0.6f);
-        Assert.All(frozen.Zip(Snap()), p => Assert.NotEqual(p.First, p.Second));
-        Scenes.Spike(-6).SetActive(true);
-        Wait(0.1f);
-        Assert.Equal(States.Normal, Player.playerState);
+            GoTo(23.2f);
+            Walk(0.5f, "Left");
+            Assert.Equal((States.Super2Normal, 1), (Player.playerState, Played("TransitDown")));
+            frozen = Snap();
+            Wait(0.5f);
+            Assert.Equal(frozen, Snap());
+            Wait(0.6f);
+            Assert.All(frozen.Zip(Snap()), p => Assert.NotEqual(p.First, p.Second));
+            Assert.Equal(States.Normal, Player.playerState);
+        }
     }
 
     [Fact]
-    public void APlayerKillerStartsTheDeathOfEvenTheSuperPlayerOnce()
+    public void LevelSixsPitFloorStartsTheDeathOfEvenTheSuperPlayerOnce()
     {
-        LevelManager level = PlaySuper();
-        for (int i = 0; i < 2; i++)
-        {
-            GameObject killer = Scenes.Root("Killer", -6, -2.5f);
-            Scenes.Box(killer, 1, 1, true);
-            killer.AddComponent<Player_Killer>();
-            killer.SetActive(true);
-        }
-        Wait(0.1f);
+        LevelManager level = PlaySuper(6);
+        GoTo(61);
+        Wait(1);
         Assert.Equal(LevelManager.GameStates.Dying, level.gameState);
+        Wait(2);
         Assert.Equal(1, Played("playerDies"));
     }
 
     [Fact]
     public void ATubeTrapFadesAwayWhenAFireballHitsItAndHurtsThePlayerWhoTouchesIt()
     {
-        LevelManager level = PlaySuper();
-        GameObject group = WorldObjects.TubeTrap(-2, -2.4f);
-        TubeTrap trap = Add<TubeTrap>(group);
+        LevelManager level = PlaySuper(4);
+        TubeTrap trap = Find<TubeTrap>();
+        GoTo(52);
         Run("LevelManager SetPlayerShootButtonDown");
         Run("LevelManager SetPlayerShootButtonUp");
-        Wait(0.3f);
+        Wait(0.2f);
         Assert.True(trap.isFading);
         Assert.Equal(200, level.scoreObtainedInLevel);
         Wait(0.2f);
         Assert.False(trap.gameObject.activeSelf);
-        Assert.True(group.activeSelf);
-        Add<TubeTrap>(WorldObjects.TubeTrap(-6, -2.4f));
-        Wait(0.1f);
+        Assert.True(GameObject.Find("TubeTrapGroup").activeSelf);
+
+        PlaySuper(4);
+        GoTo(54);
+        Walk(0.3f);
         Assert.Equal(States.Super2Normal, Player.playerState);
     }
 
     [Fact]
     public void AnUpDownFireballRisesPastItsTopFallsBelowItsBottomWaitsAndHurts()
     {
-        LevelManager level = Play(1);
-        UpDownFireball ball = Add<UpDownFireball>(WorldObjects.UpDownFireball(-2, -5));
-        Wait(1);
-        Assert.InRange(ball.transform.position.y, -3, -2);
-        Wait(1);
+        LevelManager level = Play(7);
+        UpDownFireball ball = Find<UpDownFireball>();
+        Wait(1.3f);
         Assert.Equal(-1, ball.transform.localScale.y);
-        Wait(1);
+        Assert.InRange(ball.transform.position.y, -1.3f, -0.9f);
+        Wait(1.3f);
         Assert.InRange(ball.transform.position.y, -5.1f, -5);
-        Wait(0.5f);
+        Wait(0.9f);
         Assert.InRange(ball.transform.position.y, -5.1f, -5);
         Assert.Equal(1, Played("fireball"));
-        Wait(0.6f);
+        GoTo(60);
+        Wait(0.3f);
         Assert.Equal(2, Played("fireball"));
-        Add<UpDownFireball>(WorldObjects.UpDownFireball(-6, -5));
-        Wait(1);
+        Wait(0.7f);
         Assert.Equal(LevelManager.GameStates.Dying, level.gameState);
     }
 
     [Fact]
     public void AFireStickTakesItsSpriteAndLengthTurnsAndHurtsWhereItHasTurnedTo()
     {
-        PlaySuper();
-        GameObject stick = WorldObjects.FireStick(-6, 0.5f);
-        RotatingFireStick fire = stick.GetComponent<RotatingFireStick>();
-        (fire.isLong, fire.isSea) = (true, true);
-        stick.SetActive(true);
-        Assert.Equal(("long_sea", 3f, 1.5f), (fire.spriteRend.sprite.name, fire.boxCol.size.x, fire.boxCol.offset.x));
-        Wait(0.5f);
-        Assert.InRange(fire.transform.rotation.Degrees(), -46, -44);
-        Wait(0.2f);
+        PlaySuper(7);
+        RotatingFireStick fire = Find<RotatingFireStick>();
+        Assert.Equal(("long_ground", 3f, 1.5f), (fire.spriteRend.sprite.name, fire.boxCol.size.x, fire.boxCol.offset.x));
+        float start = Degrees(fire.transform.rotation);
+        GoTo(66);
+        Wait(0.3f);
+        Assert.InRange(Degrees(fire.transform.rotation), start - 35, start - 20);
         Assert.Equal(States.Super, Player.playerState);
         Wait(0.4f);
         Assert.Equal(States.Super2Normal, Player.playerState);
@@ -331,70 +331,71 @@ public class WorldTests : EngineTest
     [Fact]
     public void ACannonShootsWalkingShellsUntilItIsLeftOfTheViewAndAShellIsStompedOrHurts()
     {
-        PlaySuper();
-        Cannon stopped = Add<Cannon>(WorldObjects.Cannon(-7.5f));
-        Cannon cannon = Add<Cannon>(WorldObjects.Cannon(0));
-        WorldObjects.BottomShredder(-6, -8).SetActive(true);
-        Wait(1);
+        PlaySuper(4);
+        Cannon cannon = Find<Cannon>();
+        Shell shell = cannon.shells[0].GetComponent<Shell>();
         Assert.Equal(1, Played("cannon"));
-        Assert.DoesNotContain(stopped.shells, s => s.activeSelf);
+        GoTo(57);
+        Wait(1.1f);
         Jump();
         Wait(0.4f);
-        Shell shell = cannon.shells[0].GetComponent<Shell>();
         Assert.True(shell.isFalling);
         Assert.Equal((16, 1), (shell.gameObject.layer, Played("enemyKilled")));
-        Wait(1);
+        Wait(1.5f);
         Assert.False(shell.gameObject.activeSelf);
         Assert.Equal(2, Played("cannon"));
         Wait(1);
         Assert.Equal(States.Super2Normal, Player.playerState);
+
+        GoTo(70);
+        int shots = Played("cannon");
+        Wait(3);
+        Assert.Equal(shots, Played("cannon"));
+        Assert.True(cannon.stopped);
     }
 
     [Fact]
     public void TheBottomShredderDisablesAMonsterThatFallsIntoIt()
     {
-        Play(1);
-        Monster monster = Find<Monster>();
-        WorldObjects.BottomShredder(32, -2.5f).SetActive(true);
-        Wait(0.1f);
+        PlaySuper(1);
+        Monster monster = GameObject.Find("MonsterBody").GetComponent<Monster>();
+        // The activator wakes the monster; then the player stands between it and the wall at 26.
+        GoTo(21);
+        GoTo(28);
+        Run("LevelManager SetPlayerShootButtonDown");
+        Run("LevelManager SetPlayerShootButtonUp");
+        Wait(0.5f);
+        Assert.True(monster.isDying);
+        Wait(4);
         Assert.False(monster.transform.parent.gameObject.activeSelf);
     }
 
     [Fact]
     public void AMovingPlatformCarriesThePlayerUpAndDown()
     {
-        Play(1);
-        Add<MovingPlatform>(WorldObjects.MovingPlatform(-6, -3.25f, -1.25f));
-        Wait(1);
+        Play(6);
+        Transform platform = Find<MovingPlatform>().transform;
+        GoTo(55, platform.position.y + 0.25f);
+        Wait(0.8f);
         Assert.Equal(-0.5f, Player.transform.position.y, 1);
         Wait(1);
         Assert.Equal(-2.5f, Player.transform.position.y, 1);
     }
 
-    static void JumpRight()
-    {
-        Run("LevelManager SetPlayerJumpButtonDown");
-        Wait(0.15f);
-        Walk(0.35f);
-        Run("LevelManager SetPlayerJumpButtonUp");
-    }
-
     [Fact]
     public void AFallingPlatformFallsOnceSteppedOnCarryingThePlayerAndStopsWithTheWorld()
     {
-        Play(1);
-        GameObject block = Scenes.Block("FallingPlatform", -4.5f, -1.75f, 2, 0.5f);
-        block.AddComponent<Falling_Platform>().YVelocity = -2;
-        block.SetActive(true);
-        Transform platform = block.transform;
+        Play(6);
+        Transform platform = Find<Falling_Platform>().transform;
+        float y = platform.position.y;
         Wait(0.5f);
-        Assert.Equal(-1.75f, platform.position.y);
-        JumpRight();
+        Assert.Equal(y, platform.position.y);
+        GoTo(platform.position.x, y + 0.25f);
         Wait(0.3f);
-        Assert.True(platform.position.y < -1.9f);
+        Assert.True(platform.position.y < y - 0.15f);
         Assert.Equal(0.75f, Player.transform.position.y - platform.position.y, 2);
         Run("LevelManager PauseGame");
-        float y = platform.position.y;
+        y = platform.position.y;
         Wait(1);
         Assert.Equal(y, platform.position.y);
         Assert.Equal(0.75f, Player.transform.position.y - platform.position.y, 2);
@@ -403,22 +404,21 @@ public class WorldTests : EngineTest
     [Fact]
     public void ACyclicPlatformSinksCarryingThePlayerAndComesBackAtTheTop()
     {
-        Play(1);
-        Transform platform = Add<CyclicPlatform>(WorldObjects.CyclicPlatform(-4.5f, -0.95f)).transform;
-        JumpRight();
+        Play(6);
+        Transform platform = Find<CyclicPlatform>().transform;
+        GoTo(64, platform.position.y + 0.25f);
         Wait(0.4f);
-        Assert.Equal(-2.75, platform.position.y, 0.05);
         Assert.Equal(0.75f, Player.transform.position.y - platform.position.y, 2);
-        Wait(0.7f);
+        Wait(1);
         Assert.InRange(platform.position.y, 15, 16);
-        Assert.Equal(-2.5f, Player.transform.position.y, 1);
+        Assert.True(Player.transform.position.y < Scenes.GroundTop);
     }
 
     [Fact]
     public void ASpringDropsThePlayerThenBouncesIt()
     {
-        Play(1);
-        Add<SpringJumper>(WorldObjects.Spring(-6));
+        Play(7);
+        GoTo(54);
         Wait(0.35f);
         Assert.True(Player.transform.position.y < -2.6f);
         Wait(0.3f);
@@ -429,51 +429,43 @@ public class WorldTests : EngineTest
     [Fact]
     public void AnActivationTriggerKeepsItsTargetUntilTheActivatorReachesIt()
     {
-        Play(1);
-        GameObject Target(float x, bool atStart)
-        {
-            GameObject group = Scenes.Root("Group", x);
-            GameObject trigger = Scenes.Child(group, "Trigger");
-            Scenes.Box(trigger, 1, 1, true);
-            ObjectActivationTrigger script = trigger.AddComponent<ObjectActivationTrigger>();
-            (script.isActiveAtStart, script.targetObject) = (atStart, Scenes.Child(trigger, "Target"));
-            group.SetActive(true);
-            return script.targetObject;
-        }
-        GameObject[] targets = { Target(9.6f, false), Target(20, false), Target(20, true) };
-        Wait(0.1f);
-        Assert.Equal(new[] { true, false, true }, targets.Select(t => t.activeInHierarchy));
-        Assert.Equal(new[] { "Group", "Trigger", "Group" }, targets.Select(t => t.transform.parent.name));
+        Play(9);
+        ObjectActivationTrigger trigger = Find<ObjectActivationTrigger>();
+        GameObject target = trigger.targetObject;
+        GoTo(51);
+        Assert.False(target.activeSelf);
+        Walk(0.6f);
+        Assert.True(target.activeSelf);
+        Assert.Equal("ActivationGroup", target.transform.parent.name);
+        Assert.False(trigger.gameObject.activeSelf);
+        Wait(1);
+        Assert.True(target.transform.position.x < 64);
     }
 
     [Fact]
     public void TheLeftShredderRemovesEachGroupThatReachesIt()
     {
-        Play(1);
-        GameObject parent = Scenes.Root("Group", -11.4f);
-        Scenes.Box(Scenes.Child(parent, "Piece"), 1, 1, true).gameObject.AddComponent<ParentShredder>();
-        GameObject[] groups =
-        {
-            parent, Scenes.Spike(-11.4f), Scenes.RewardBox("Box", -11.4f, 0, RewardBox.RewardType.Coin), Scenes.Brick(-11.4f, 0),
-            WorldObjects.UpDownFireball(-11.4f, 0), WorldObjects.TubeTrap(-11.4f, 0), WorldObjects.Spring(-11.4f),
-        };
-        Engine.Activate(groups);
-        Wait(0.1f);
+        Play(9);
+        GameObject[] groups = { GameObject.Find("ShreddedGroup"), GameObject.Find("HiddenBox") };
+        GoTo(59);
+        Assert.All(groups, g => Assert.True(g.activeSelf));
+        JumpWalking(1);
         Assert.All(groups, g => Assert.False(g.activeSelf));
     }
 
     [Fact]
     public void ABubbleRisesAndComesBackBelowTheViewOnceAboveIt()
     {
-        Play(1);
-        Bubble bubble = Add<Bubble>(WorldObjects.Bubble(0, 12));
-        Vector3 start = bubble.transform.position;
-        Assert.InRange(start.x, -2, 2);
-        Assert.InRange(bubble.transform.localScale.x, 0.75f, 1);
-        Assert.InRange(bubble.spriteRend.material.color.a, 0.6f, 1);
+        Play(5);
+        Bubble[] bubbles = Object.FindObjectsOfType<Bubble>().OrderBy(b => b.transform.position.x).ToArray();
+        Assert.All(bubbles.Zip(new[] { 4f, 10f, 16f }), p => Assert.InRange(p.First.transform.position.x, p.Second - 2, p.Second + 2));
+        Assert.All(bubbles, b => Assert.InRange(b.transform.localScale.x, 0.75f, 1));
+        Assert.All(bubbles, b => Assert.InRange(b.spriteRend.material.color.a, 0.6f, 1));
+        Bubble bubble = bubbles[0];
+        float y = bubble.transform.position.y;
         Wait(0.1f);
-        Assert.Equal(start.y + bubble.moveSpeed * 0.1f, bubble.transform.position.y, 2);
-        Wait(2);
+        Assert.Equal(y + bubble.moveSpeed * 0.1f, bubble.transform.position.y, 2);
+        Wait((13 - y) / bubble.moveSpeed);
         Assert.InRange(bubble.transform.position.y, -9, 0);
     }
 
@@ -481,17 +473,10 @@ public class WorldTests : EngineTest
     public void AScrollingBackgroundFollowsTheCameraByItsParallaxAndMovesItsLeftTileToTheRightEnd()
     {
         Play(1);
-        GameObject background = Scenes.Root("Background");
-        foreach (float x in new[] { -10f, 0f, 10f })
-        {
-            Scenes.Child(background, "Tile", x);
-        }
-        ScrollingBackground scrolling = background.AddComponent<ScrollingBackground>();
-        (scrolling.backgroundLength, scrolling.ParallaxSpeed) = (10, 0.5f);
-        background.SetActive(true);
+        Transform background = Find<ScrollingBackground>().transform;
         Walk(1.3f);
-        Assert.Equal(Camera.main.transform.position.x * 0.5f, background.transform.position.x, 2);
-        Assert.Equal(background.transform.GetChild(2).position.x + 10, background.transform.GetChild(0).position.x, 2);
+        Assert.Equal(Camera.main.transform.position.x * 0.5f, background.position.x, 2);
+        Assert.Equal(background.GetChild(2).position.x + 10, background.GetChild(0).position.x, 2);
     }
 
     [Fact]
@@ -502,6 +487,6 @@ public class WorldTests : EngineTest
         glows[1].isRight = true;
         Engine.Activate(glows[0].gameObject, glows[1].gameObject);
         Wait(1);
-        Assert.Equal(new[] { -80.0, 80.0 }, glows.Select(g => System.Math.Round(g.transform.rotation.Degrees())));
+        Assert.Equal(new[] { -80.0, 80.0 }, glows.Select(g => System.Math.Round(Degrees(g.transform.rotation))));
     }
 }
