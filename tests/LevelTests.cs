@@ -31,14 +31,13 @@ public class LevelTests : EngineTest
     [Fact]
     public void ALevelShowsItsReadyScreenThenRunsItsClockWithItsMusicAndTheMonstersOnScreen()
     {
-        Load("1");
-        Monster near = Scenes.Monster<Monster>("Near", 3, -1.5f);
-        Engine.Activate(near.transform.parent.gameObject);
+        Load("3");
+        Monster near = GameObject.Find("NearMonsterBody").GetComponent<Monster>();
         Wait(1);
         LevelManager level = Find<LevelManager>();
         Assert.Equal(States.GettingReady, level.gameState);
         Assert.True(level.readyCanvas.activeSelf);
-        Assert.Equal("Level 1", level.levelNoText.text);
+        Assert.Equal("Level 3", level.levelNoText.text);
         Assert.False(level.gameUICanvas.activeSelf);
         Assert.True(near.frozen);
         Assert.False(Music.isPlaying);

@@ -6,38 +6,46 @@ public class MonsterTests : EngineTest
 {
     const float OnGround = Scenes.GroundTop + 0.5f;
 
-    /// <summary>The camera's activator at the start: a monster put here wakes at once.</summary>
-    const float AtActivator = 9.59f;
+    /// <summary>A level's monster by its root's name: the script is on the child "NAMEBody".</summary>
+    static T Body<T>(string name) where T : Monster => GameObject.Find(name + "Body").GetComponent<T>();
 
-    /// <summary>A monster as a scene holds it, built inactive so its own fields can be set first.</summary>
-    static T Build<T>(float x, float moveSpeed) where T : Monster, new() => Scenes.Monster<T>(typeof(T).Name, x, moveSpeed);
-
-    /// <summary>Puts a built monster in play.</summary>
-    static T On<T>(T monster) where T : Monster
-    {
-        monster.transform.parent.gameObject.SetActive(true);
-        return monster;
-    }
-
-    static Transform Marker(float x, float y = OnGround) => Scenes.Root("Marker", x, y).transform;
+    static bool Active(Monster monster) => monster.transform.parent.gameObject.activeSelf;
 
     static void Jump() => Run("LevelManager SetPlayerJumpButtonDown");
 
+    /// <summary>Skips the walk: puts the player at x with the camera following it, as walking there leaves them,
+    /// so the camera's activator stands at x + 11 and its left shredder at x - 10.</summary>
+    internal static void GoTo(PlayerController player, float x)
+    {
+        Camera.main.transform.position = new Vector3(x + 1.42f, 0, 0);
+        player.transform.position = new Vector3(x, OnGround, 0);
+    }
+
     [Fact]
-    public void AMonsterWaitsForTheActivatorWalksAndIsFlattenedByAStompThenFades()
+    public void AMonsterWaitsForTheActivatorWalksTurnsAtWallsAndIsFlattenedByAStompThenFades()
     {
         LevelManager level = Play(1);
-        Monster monster = On(Build<Monster>(11, -3));
-        Wait(1);
+        Monster monster = Body<Monster>("Monster");
+        GoTo(level.player, 19); // the activator stops short of the Monster at x 32
+        Wait(0.5f);
         Assert.True(monster.frozen);
-        Assert.Equal(11, monster.transform.position.x);
+        Assert.Equal(32, monster.transform.position.x);
 
         Run("LevelManager SetPlayerIsMoveRight");
-        Wait(1.3f);
+        Wait(0.4f);
         Run("LevelManager SetPlayerNotMoveRight");
+        Wait(0.5f);
         Assert.False(monster.frozen);
-        Wait(2.2f);
-        Assert.True(monster.transform.position.x < 4);
+        Wait(3);
+        Assert.Equal(1.5f, monster.MoveSpeed);
+        Assert.Equal(-1, monster.transform.parent.localScale.x);
+        Assert.InRange(monster.transform.position.x, 27, 28.5f);
+        Wait(6.5f);
+        Assert.Equal(-1.5f, monster.MoveSpeed);
+        Assert.Equal(1, monster.transform.parent.localScale.x);
+        Assert.InRange(monster.transform.position.x, 35.5f, 37);
+
+        GoTo(level.player, monster.transform.position.x - 1.5f);
         Jump();
         Wait(0.8f);
         Assert.True(monster.isStomped);
@@ -46,37 +54,34 @@ public class MonsterTests : EngineTest
         Assert.Equal("100", Find<ScoreEarnedText>().GetComponentInChildren<UnityEngine.UI.Text>().text);
         Assert.Equal(LevelManager.GameStates.InGame, level.gameState);
         Wait(1);
-        Assert.False(monster.transform.parent.gameObject.activeSelf);
+        Assert.False(Active(monster));
     }
 
     [Fact]
-    public void MonstersTurnAtWallsAndSmartOnesAtTheirEdgeMarkers()
+    public void ASmartMonsterTurnsAtItsEdgeMarkers()
     {
-        Play(1);
-        Engine.Activate(Scenes.Block("Wall", 7, Scenes.GroundTop + 0.75f, 1, 1.5f));
-        Monster walker = On(Build<Monster>(AtActivator, -2));
-        Monster smart = Build<Monster>(AtActivator, -2);
-        smart.isSmart = true;
-        (smart.leftmost, smart.rightmost) = (Marker(9), Marker(10));
-        On(smart);
-        Wait(0.5f);
-        Assert.Equal(2, smart.MoveSpeed);
-        Assert.Equal(-1, smart.transform.parent.localScale.x);
-        Wait(0.7f);
-        Assert.Equal(-2, smart.MoveSpeed);
-        Assert.Equal(2, walker.MoveSpeed);
-        Assert.Equal(-1, walker.transform.parent.localScale.x);
-        Assert.InRange(walker.transform.position.x, 8.2f, AtActivator);
+        PlayerController player = Play(2).player;
+        Monster penguin = Body<Penguin>("Penguin");
+        GoTo(player, 52); // the activator wakes the Penguin at x 63
+        Wait(2);
+        Assert.Equal(1.5f, penguin.MoveSpeed);
+        Assert.Equal(-1, penguin.transform.parent.localScale.x);
+        Wait(2.5f);
+        Assert.Equal(-1.5f, penguin.MoveSpeed);
+        Assert.Equal(1, penguin.transform.parent.localScale.x);
+        Assert.InRange(penguin.transform.position.x, 64, 65.5f);
+        Assert.Equal(Scenes.GroundTop + 1.5f, penguin.transform.position.y, 3);
     }
 
     [Fact]
     public void AnInvinciblePlayersTouchOrAFireballKillsAMonster()
     {
         PlayerPrefs.SetInt("superPlayer", 1);
-        LevelManager level = Play(1);
+        LevelManager level = Play(3);
         level.player.SetInvincible();
-        Monster touched = On(Build<Monster>(AtActivator, -8));
-        Wait(2);
+        Monster touched = Body<Monster>("NearMonster");
+        GoTo(level.player, 11); // in the way of the NearMonster, walking right from x 7
+        Wait(2.5f);
         Assert.True(touched.isDying);
         Assert.True(touched.anim.GetBool("isKilled"));
         Assert.Equal(16, touched.gameObject.layer);
@@ -85,10 +90,10 @@ public class MonsterTests : EngineTest
         Assert.Equal(PlayerController.PlayerStates.Super, level.player.playerState);
         Assert.Equal(100, level.scoreObtainedInLevel);
 
-        Monster shot = On(Build<Monster>(AtActivator, -8));
-        Wait(1.3f);
+        Monster shot = Body<Rabbit>("Rabbit");
+        GoTo(level.player, 56); // the activator wakes the Rabbit at x 67, walking left
         Run("LevelManager SetPlayerShootButtonDown");
-        Wait(0.3f);
+        Wait(1);
         Assert.True(shot.isDying);
         Assert.True(shot.rb2D.velocity.y > 0);
         Wait(0.5f);
@@ -100,49 +105,37 @@ public class MonsterTests : EngineTest
     [Fact]
     public void ShreddersAndAKillBoxRemoveMonsters()
     {
-        LevelManager level = Play(1);
-        Monster behind = On(Build<Monster>(-7.5f, -1));
-        Snail swept = On(Build<Snail>(12.4f, 1));
+        PlayerController player = Play(8).player;
+        Monster behind = Body<Monster>("Monster"), dumb = Body<Monster>("DumbMonster");
+        GoTo(player, 40); // a short walk sweeps the left shredder over the frozen Monster at x 32
         Run("LevelManager SetPlayerIsMoveRight");
-        Wait(1.6f);
+        Wait(0.5f);
         Run("LevelManager SetPlayerNotMoveRight");
-        Assert.False(behind.transform.parent.gameObject.activeSelf);
-        Assert.True(swept.transform.parent.gameObject.activeSelf);
+        Assert.False(Active(behind));
 
-        GameObject pit = Scenes.Root("BottomShredder", 5, OnGround);
-        Scenes.Box(pit, 1, 1, true);
-        pit.AddComponent<bottomShredder>();
-        GameObject killBox = Scenes.Root("KillBox", 7, OnGround);
-        Scenes.Box(killBox, 1, 1, true);
-        killBox.AddComponent<KillMonsterBox>();
-        Engine.Activate(pit);
-        float activator = level.activator.transform.position.x;
-        Monster fallen = On(Build<Monster>(activator, -4));
-        Wait(2.5f);
-        Assert.False(fallen.transform.parent.gameObject.activeSelf);
-        Engine.Activate(killBox);
-        Monster knocked = On(Build<Monster>(activator, -4));
-        Wait(2);
-        Assert.True(knocked.isDying);
-        Assert.True(knocked.transform.parent.gameObject.activeSelf);
+        GoTo(player, 54); // the activator wakes the DumbMonster on the Ledge
+        Wait(3.5f);
+        Assert.True(dumb.isDying);
+        Assert.True(Active(dumb));
+        Assert.InRange(dumb.transform.position.x, 68, 70);
+        Wait(3);
+        Assert.False(Active(dumb));
     }
 
     [Fact]
     public void ASnailStompedIntoItsShellBacksOutWalksAgainAndDiesWhenItsShellIsTouched()
     {
         LevelManager level = Play(1);
-        Snail snail = On(Build<Snail>(11, 3));
-        Run("LevelManager SetPlayerIsMoveRight");
-        Wait(1.3f);
-        Run("LevelManager SetPlayerNotMoveRight");
-        Wait(2.2f);
-        int score = level.scoreObtainedInLevel;
+        Snail snail = Body<Snail>("Snail");
+        GoTo(level.player, 33); // the activator wakes the Snail at x 44
+        Wait(0.1f);
+        GoTo(level.player, snail.transform.position.x - 1.3f);
         Jump();
         Wait(0.8f);
         Assert.Equal(Snail.SnailStates.shelled, snail.snailState);
         Assert.True(snail.anim.GetBool("isShelled"));
         Assert.Equal(0, snail.rb2D.velocity.x);
-        Assert.Equal(score + 100, level.scoreObtainedInLevel);
+        Assert.Equal(100, level.scoreObtainedInLevel);
         Run("LevelManager SetPlayerJumpButtonUp");
         Run("LevelManager SetPlayerIsMoveLeft");
         Wait(0.5f);
@@ -151,43 +144,38 @@ public class MonsterTests : EngineTest
         Assert.Equal(Snail.SnailStates.backing, snail.snailState);
         Wait(1);
         Assert.Equal(Snail.SnailStates.walking, snail.snailState);
-        Assert.Equal(-3, snail.rb2D.velocity.x);
+        Assert.Equal(-1, snail.rb2D.velocity.x);
 
-        Wait(0.1f);
-        score = level.scoreObtainedInLevel;
+        GoTo(level.player, snail.transform.position.x - 1.3f);
         Jump();
         Wait(0.8f);
         Assert.Equal(Snail.SnailStates.shelled, snail.snailState);
-        Assert.Equal(score, level.scoreObtainedInLevel);
+        Assert.Equal(100, level.scoreObtainedInLevel);
         Wait(0.8f);
         Assert.True(snail.isDying);
         Assert.True(snail.anim.GetBool("isDying"));
         Assert.True(snail.rb2D.velocity.y > 0);
-        Assert.Equal(score + 200, level.scoreObtainedInLevel);
+        Assert.Equal(300, level.scoreObtainedInLevel);
         Assert.Equal(LevelManager.GameStates.InGame, level.gameState);
     }
 
     [Fact]
     public void JumpyWaitsJumpsComesDownAndRestsOnTheGround()
     {
-        Play(1);
-        Jumpy jumpy = Build<Jumpy>(AtActivator, -1);
-        (jumpy.idleDuration, jumpy.jumpForce, jumpy.minJumpDuration) = (0.5f, 6, 0.2f);
-        Scenes.Set(jumpy, "groundCheck", Scenes.Child(jumpy.gameObject, "GroundCheck", 0, -0.5f).transform);
-        Scenes.Set(jumpy, "CollisionRadius", 0.1f);
-        Scenes.Set(jumpy, "WhatIsGround", (LayerMask)(1 << Scenes.GroundLayer));
-        On(jumpy);
-        Wait(0.4f);
-        Assert.Equal((AtActivator, OnGround), (jumpy.transform.position.x, jumpy.transform.position.y));
+        PlayerController player = Play(2).player;
+        Jumpy jumpy = Body<Jumpy>("Jumpy");
+        GoTo(player, 43); // the activator wakes Jumpy at x 54
+        Wait(0.8f);
+        Assert.Equal((54, OnGround), (jumpy.transform.position.x, jumpy.transform.position.y));
         Assert.False(jumpy.isJump);
-        Wait(0.7f);
+        Wait(0.8f);
         Assert.True(jumpy.isJump);
         Assert.True(jumpy.anim.GetBool("isJump"));
         Assert.InRange(jumpy.transform.position.y, OnGround + 1.5f, OnGround + 2);
-        Wait(0.7f);
+        Wait(0.8f);
         Assert.False(jumpy.isJump);
         Assert.Equal(OnGround, jumpy.transform.position.y, 3);
-        Assert.InRange(jumpy.transform.position.x, AtActivator - 1.4f, AtActivator - 1);
+        Assert.InRange(jumpy.transform.position.x, 54 - 1.4f, 54 - 1);
         Wait(0.2f);
         Assert.Equal(OnGround, jumpy.transform.position.y, 3);
     }
@@ -195,18 +183,16 @@ public class MonsterTests : EngineTest
     [Fact]
     public void AnOctopusRisesToATopAndSinksBack()
     {
-        Play(1);
-        Octopus octopus = Build<Octopus>(AtActivator, 0);
-        (octopus.highestpositionA, octopus.highestpositionB, octopus.lowestPosition) = (Marker(0, 0), Marker(0, 1), Marker(0, OnGround));
-        octopus.highestPosition = octopus.highestpositionA;
-        On(octopus);
+        PlayerController player = Play(5).player;
+        Octopus octopus = Body<Octopus>("Octopus");
+        GoTo(player, 4); // the activator wakes the Octopus at x 15
         Wait(0.2f);
         Assert.True(octopus.anim.GetBool("isUp"));
         Assert.True(octopus.transform.position.y > OnGround + 1);
         Wait(0.3f);
         Assert.False(octopus.anim.GetBool("isUp"));
         float top = octopus.transform.position.y;
-        Assert.True(top > -0.5f);
+        Assert.InRange(top, -0.5f, 1.5f);
         Wait(0.5f);
         Assert.True(octopus.transform.position.y < top);
         Assert.Equal(20, octopus.gameObject.layer);
@@ -215,11 +201,12 @@ public class MonsterTests : EngineTest
     [Fact]
     public void AFishySwimsStraightOnAtItsSpeed()
     {
-        Play(1);
-        Fishy fishy = On(Build<Fishy>(AtActivator, -2));
+        PlayerController player = Play(5).player;
+        Fishy fishy = Body<Fishy>("Fishy");
+        GoTo(player, 9); // the activator wakes Fishy at x 20
         Wait(1);
-        Assert.Equal(AtActivator - 2, fishy.transform.position.x, 1);
-        Assert.Equal(OnGround, fishy.transform.position.y);
+        Assert.Equal(18, fishy.transform.position.x, 1);
+        Assert.Equal(-1, fishy.transform.position.y);
         Assert.True(fishy.rb2D.isKinematic);
         Assert.Equal(20, fishy.gameObject.layer);
     }
@@ -227,39 +214,34 @@ public class MonsterTests : EngineTest
     [Fact]
     public void LoopingMonstersPatrolBetweenTwoPointsAndAreThrownDownWhenStomped()
     {
-        LevelManager level = Play(1);
-        LoopingMonster[] loopers = { Build<Birdy>(AtActivator, 2), Build<BombBird>(AtActivator, 2), Build<Seahorse>(AtActivator, 2) };
-        foreach (LoopingMonster looper in loopers)
+        LoopingMonster looper = null;
+        LevelManager level = null;
+        foreach ((int n, string name, float toPoint2) in new[] { (3, "Birdy", -1f), (8, "BombBird", -1f), (5, "Seahorse", 1f), (3, "Wasp", 1f) })
         {
-            (looper.Position1, looper.Position2) = (Marker(8.5f), Marker(10.5f));
-            On(looper);
+            Restart();
+            level = Play(n);
+            looper = Body<LoopingMonster>(name);
+            GoTo(level.player, looper.Position1.position.x - 11);
+            Wait(1);
+            Assert.Same(looper.Position2, looper.targetPosition);
+            Assert.Equal(toPoint2, looper.transform.localScale.x);
+            Wait(2);
+            Assert.Same(looper.Position1, looper.targetPosition);
+            Assert.Equal(1, looper.transform.localScale.x);
         }
-        Wasp wasp = Build<Wasp>(AtActivator, 4);
-        (wasp.Position1, wasp.Position2) = (Marker(-12), Marker(AtActivator));
-        On(wasp);
-        Wait(0.7f);
-        Assert.All(loopers, l => Assert.Same(l.Position2, l.targetPosition));
-        Assert.Equal(new[] { -1f, -1f, 1f }, System.Array.ConvertAll(loopers, l => l.transform.localScale.x));
-        Wait(1);
-        Assert.All(loopers, l => Assert.Same(l.Position1, l.targetPosition));
-        Assert.Equal(new[] { 1f, 1f, 1f }, System.Array.ConvertAll(loopers, l => l.transform.localScale.x));
 
-        Wait(1.55f);
+        // The player jumps under the Wasp flying at it and comes down on it.
+        float y = looper.transform.position.y;
+        GoTo(level.player, looper.transform.position.x - 1.65f);
         Jump();
-        Wait(0.8f);
-        Assert.True(wasp.isDying);
-        Assert.True(wasp.anim.GetBool("isKilled"));
-        Assert.False(wasp.rb2D.isKinematic);
-        Assert.True(wasp.transform.position.y > OnGround);
+        Wait(0.6f);
+        Assert.True(looper.isDying);
+        Assert.True(looper.anim.GetBool("isKilled"));
+        Assert.False(looper.rb2D.isKinematic);
+        Assert.True(looper.transform.position.y > y);
+        Assert.True(level.player.playerVelocity.y > 0);
         Assert.Equal(100, level.scoreObtainedInLevel);
         Assert.Equal(LevelManager.GameStates.InGame, level.gameState);
-    }
-
-    /// <summary>Skips the walk: puts the player at x with the camera following it, as walking there leaves them.</summary>
-    static void GoTo(PlayerController player, float x)
-    {
-        Camera.main.transform.position = new Vector3(x + 1.42f, 0, 0);
-        player.transform.position = new Vector3(x, OnGround, 0);
     }
 
     [Fact]

@@ -6,14 +6,6 @@ public class PlayerTests : EngineTest
 {
     const float OnGround = Scenes.GroundTop + 0.5f;
 
-    /// <summary>A monster of the level's kind at the camera's activator, so it wakes at once and walks at the player.</summary>
-    static Monster Walker(float moveSpeed)
-    {
-        Monster monster = Scenes.Monster<Monster>("Walker", Find<LevelManager>().activator.transform.position.x, moveSpeed);
-        monster.transform.parent.gameObject.SetActive(true);
-        return monster;
-    }
-
     [Fact]
     public void TheButtonsWalkThePlayerUpToTopSpeedAndSlowItToAStopOnTheGround()
     {
@@ -102,17 +94,17 @@ public class PlayerTests : EngineTest
     public void ThePlayerStopsAtAWallLandsOnItsTopAndBackOnTheGround()
     {
         PlayerController player = Play(1).player;
-        Engine.Activate(Scenes.Block("Wall", -2.5f, Scenes.GroundTop + 0.75f, 2, 1.5f));
+        MonsterTests.GoTo(player, 23); // before the level's wall at x 26, past the spike at x 22
         Run("LevelManager SetPlayerIsMoveRight");
         Wait(1);
-        Assert.Equal(-3.9f, player.transform.position.x, 1);
+        Assert.Equal(25.1f, player.transform.position.x, 1);
         Assert.Equal(0, player.playerVelocity.x);
 
         Run("LevelManager SetPlayerJumpButtonDown");
-        Wait(0.6f);
+        Wait(0.45f);
         Run("LevelManager SetPlayerNotMoveRight");
         Run("LevelManager SetPlayerJumpButtonUp");
-        Wait(0.5f);
+        Wait(0.65f);
         Assert.Equal(-1, player.transform.position.y, 3);
         Run("LevelManager SetPlayerIsMoveRight");
         Wait(1);
@@ -168,8 +160,11 @@ public class PlayerTests : EngineTest
         PlayerPrefs.SetInt("superPlayer", 1);
         LevelManager level = Play(1);
         PlayerController player = level.player;
-        Walker(-8);
-        Wait(2);
+        // The activator wakes the level's Monster (x 32, walking left), then the player waits in its way.
+        MonsterTests.GoTo(player, 21);
+        Wait(0.1f);
+        MonsterTests.GoTo(player, 29);
+        Wait(1.5f);
         Assert.Equal(PlayerController.PlayerStates.Super2Normal, player.playerState);
         Assert.True(player.isTransitionFrozen);
         Assert.Equal(9, player.gameObject.layer);
@@ -178,20 +173,18 @@ public class PlayerTests : EngineTest
         Assert.False(player.isTransitionFrozen);
         Assert.False(GameManager.instance.superPlayer);
 
-        Walker(-12);
-        Wait(1.5f);
+        // It walks on through the player within the hurt window, turns at the wall 26 and comes back after it.
+        Wait(1);
         Assert.Equal(LevelManager.GameStates.InGame, level.gameState);
         Assert.Equal(9, player.gameObject.layer);
-        Wait(0.5f);
+        Wait(1);
         Assert.Equal(8, player.gameObject.layer);
-
-        Walker(-12);
-        Wait(1.3f);
+        Wait(0.5f);
         Assert.Equal(LevelManager.GameStates.Dying, level.gameState);
         float y = player.transform.position.y;
-        Wait(0.4f);
+        Wait(0.2f);
         Assert.Equal(y, player.transform.position.y);
-        Wait(0.4f);
+        Wait(0.5f);
         Assert.True(player.transform.position.y > y);
         Wait(2);
         Assert.True(player.transform.position.y < Scenes.GroundTop - 10);
