@@ -664,6 +664,8 @@ public static class Scenes
         monster.layermask = 1 << GroundLayer;
         if (monster is Snail snail)
         {
+            // A snail's speed is a size: it always sets out leftward.
+            root.transform.localScale = new Vector3(1, 1, 1);
             snail.swapModifier = 3;
             snail.invincibleDuration = 0.5f;
             snail.ShellDuration = 3;
