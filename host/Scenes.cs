@@ -938,7 +938,7 @@ public static class Scenes
         octopus.lowestPosition = Marker(roots, "OctopusBottom", 15);
         octopus.highestPosition = octopus.highestpositionA;
         Add(roots, octopus);
-        Add(roots, Monster<Fishy>("Fishy", 20, -2, GroundTop + 2));
+        Add(roots, Monster<Fishy>("Fishy", 16, -2, GroundTop + 3.5f));
         Looping<Seahorse>(roots, "Seahorse", 21, 25, GroundTop + 3, 1.5f);
         foreach (float x in new[] { 4f, 10f, 16f })
         {

@@ -203,10 +203,10 @@ public class MonsterTests : EngineTest
     {
         PlayerController player = Play(5).player;
         Fishy fishy = Body<Fishy>("Fishy");
-        GoTo(player, 9); // the activator wakes Fishy at x 20
+        GoTo(player, 5); // the activator wakes Fishy at x 16
         Wait(1);
-        Assert.Equal(18, fishy.transform.position.x, 1);
-        Assert.Equal(-1, fishy.transform.position.y);
+        Assert.Equal(14, fishy.transform.position.x, 1);
+        Assert.Equal(0.5f, fishy.transform.position.y);
         Assert.True(fishy.rb2D.isKinematic);
         Assert.Equal(20, fishy.gameObject.layer);
     }
