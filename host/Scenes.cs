@@ -540,14 +540,14 @@ public static class Scenes
     #region World objects
 
     /// <summary>Solid ground, a wall or a platform that the player and the monsters meet.</summary>
-    public static GameObject Block(string name, float x, float y, float width, float height)
+    static GameObject Block(string name, float x, float y, float width, float height)
     {
         GameObject block = Root(name, x, y, layer: GroundLayer);
         Box(block, width, height, false);
         return block;
     }
 
-    public static GameObject Coin(float x, float y)
+    static GameObject Coin(float x, float y)
     {
         GameObject glitter = Prefab("CoinGlitter");
         Animator glitterAnim = glitter.AddComponent<Animator>();
@@ -566,7 +566,7 @@ public static class Scenes
     }
 
     /// <summary>A box in its group: the group, the box with its animator and solid collider, and the knock trigger below it.</summary>
-    public static GameObject RewardBox(string name, float x, float y, RewardBox.RewardType type)
+    static GameObject RewardBox(string name, float x, float y, RewardBox.RewardType type)
     {
         GameObject group = Root(name, x, y);
         GameObject box = Child(group, name + "Block", layer: GroundLayer);
@@ -615,7 +615,7 @@ public static class Scenes
     }
 
     /// <summary>A breakable block: its group, the block with the animator, solid collider and sprite, and the trigger below it.</summary>
-    public static GameObject Brick(float x, float y)
+    static GameObject Brick(float x, float y)
     {
         GameObject group = Root("BrickGroup", x, y);
         GameObject brick = Child(group, "Brick", layer: GroundLayer);
@@ -631,7 +631,7 @@ public static class Scenes
         return group;
     }
 
-    public static GameObject Spike(float x)
+    static GameObject Spike(float x)
     {
         GameObject spike = Root("Spike", x, GroundTop + 0.25f);
         Box(spike, 0.8f, 0.5f, true);
@@ -640,7 +640,7 @@ public static class Scenes
     }
 
     /// <summary>A monster as a scene holds it: a body with the rigidbody and a solid box, and the script on its child with the trigger, the stomp level and the side cast points.</summary>
-    public static T Monster<T>(string name, float x, float moveSpeed, float y = GroundTop + 0.5f) where T : Monster, new()
+    static T Monster<T>(string name, float x, float moveSpeed, float y = GroundTop + 0.5f) where T : Monster, new()
     {
         GameObject root = Root(name, x, y, layer: MonsterBodyLayer);
         // It faces the way it walks, so its side cast looks ahead.
@@ -715,7 +715,7 @@ public static class Scenes
     }
 
     /// <summary>A platform on the ground's layer that shuttles between the two heights, carrying the player who stands on it.</summary>
-    public static GameObject MovingPlatform(float x, float y, float topY)
+    static GameObject MovingPlatform(float x, float y, float topY)
     {
         GameObject group = Root("MovingPlatformGroup", x, y);
         GameObject platform = Child(group, "MovingPlatform", layer: GroundLayer);
@@ -729,7 +729,7 @@ public static class Scenes
     }
 
     /// <summary>A platform that sinks and comes back at the top (its script's own heights and speed).</summary>
-    public static GameObject CyclicPlatform(float x, float y)
+    static GameObject CyclicPlatform(float x, float y)
     {
         GameObject platform = Block("CyclicPlatform", x, y, 2, 0.5f);
         platform.AddComponent<CyclicPlatform>();
@@ -737,7 +737,7 @@ public static class Scenes
     }
 
     /// <summary>A spring on the ground's layer with its foot detector on top; its clip drops the player three times, then bounces it.</summary>
-    public static GameObject Spring(float x)
+    static GameObject Spring(float x)
     {
         GameObject spring = Block("Spring", x, GroundTop - 0.25f, 1, 0.5f);
         Animator anim = spring.AddComponent<Animator>();
@@ -749,7 +749,7 @@ public static class Scenes
     }
 
     /// <summary>A fireball that waits at its lowest point, shoots up past its highest and drops back; the group holds both points.</summary>
-    public static GameObject UpDownFireball(float x, float y)
+    static GameObject UpDownFireball(float x, float y)
     {
         GameObject group = Root("UpDownFireballGroup", x, y);
         GameObject fireball = Child(group, "UpDownFireball");
@@ -763,7 +763,7 @@ public static class Scenes
         return group;
     }
 
-    public static GameObject FireStick(float x, float y)
+    static GameObject FireStick(float x, float y)
     {
         GameObject stick = Root("RotatingFireStick", x, y);
         stick.AddComponent<SpriteRenderer>();
@@ -777,7 +777,7 @@ public static class Scenes
     }
 
     /// <summary>A cannon on the ground's layer that shoots shells walking left; a shell is stomped from above its StompPos.</summary>
-    public static GameObject Cannon(float x)
+    static GameObject Cannon(float x)
     {
         GameObject cannon = Block("Cannon", x, GroundTop + 0.5f, 1, 1);
         cannon.AddComponent<SpriteRenderer>();
@@ -798,7 +798,7 @@ public static class Scenes
     }
 
     /// <summary>A trap hanging from its tube, in its group (a shredder removes the group); a fireball or an invincible player kills it.</summary>
-    public static GameObject TubeTrap(float x, float y)
+    static GameObject TubeTrap(float x, float y)
     {
         GameObject group = Root("TubeTrapGroup", x, y);
         GameObject tube = Child(group, "Tube", 0, 1, layer: GroundLayer);
@@ -813,7 +813,7 @@ public static class Scenes
         return group;
     }
 
-    public static GameObject Bubble(float x, float y)
+    static GameObject Bubble(float x, float y)
     {
         GameObject bubble = Root("Bubble", x, y);
         bubble.AddComponent<SpriteRenderer>();
@@ -823,7 +823,7 @@ public static class Scenes
     }
 
     /// <summary>A shredder below the level, on the camera's layer so that it also meets pass-through objects.</summary>
-    public static GameObject BottomShredder(float x, float y)
+    static GameObject BottomShredder(float x, float y)
     {
         GameObject shredder = Root("BottomShredder", x, y, "Bottom_Shredder", CameraLayer);
         Box(shredder, 200, 1, true);
@@ -968,7 +968,7 @@ public static class Scenes
         return background;
     }
 
-    public static GameObject Flag(float x)
+    static GameObject Flag(float x)
     {
         GameObject flag = Root("WinningFlag", x, GroundTop + 1);
         flag.AddComponent<Animator>();
