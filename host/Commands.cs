@@ -3,11 +3,12 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The typed commands: `OBJECT METHOD [ARG]` presses a button (calls a handler on the named active
-/// object, unless its Button is not interactable), `key KEY` presses and releases a key, `wait SECONDS` runs the game at 60 frames a
-/// second, `show OBJECT` prints an object.
+/// object, unless its Button is not interactable), `key KEY` presses and releases a key,
+/// `wait SECONDS` runs the game at 60 frames a second, `show OBJECT` prints an object.
 /// </summary>
 public static class Commands
 {
@@ -49,7 +50,7 @@ public static class Commands
                 {
                     Console.WriteLine(words[0] + " has no handler " + (words.Length < 2 ? "" : words[1]));
                 }
-                else if (target.GetComponent<UnityEngine.UI.Button>() is UnityEngine.UI.Button button && !button.interactable)
+                else if (target.GetComponent<Button>() is Button button && !button.interactable)
                 {
                     Console.WriteLine(words[0] + " is not pressable");
                 }

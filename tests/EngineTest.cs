@@ -48,6 +48,18 @@ public abstract class EngineTest : IDisposable
         return Find<LevelManager>();
     }
 
+    /// <summary>
+    /// Puts the player at x with its feet at the given height (the ground's by default) and the camera at x + 1.42,
+    /// where it follows a walk, then lets a frame pass. The activator and the left shredder jump with the camera:
+    /// they meet what is at their new place only.
+    /// </summary>
+    protected static void GoTo(float x, float feet = Scenes.GroundTop)
+    {
+        Camera.main.transform.position = new Vector3(x + 1.42f, 0, 0);
+        Find<PlayerController>().transform.position = new Vector3(x, feet + 0.5f, 0);
+        Wait(0.02f);
+    }
+
     /// <summary>The host's commands: `wait`, `key`, `show` and button presses.</summary>
     protected static void Run(string command) => Commands.Run(command);
 

@@ -13,20 +13,12 @@ public class MonsterTests : EngineTest
 
     static void Jump() => Run("LevelManager SetPlayerJumpButtonDown");
 
-    /// <summary>Skips the walk: puts the player at x with the camera following it, as walking there leaves them,
-    /// so the camera's activator stands at x + 11 and its left shredder at x - 10.</summary>
-    internal static void GoTo(PlayerController player, float x)
-    {
-        Camera.main.transform.position = new Vector3(x + 1.42f, 0, 0);
-        player.transform.position = new Vector3(x, OnGround, 0);
-    }
-
     [Fact]
     public void AMonsterWaitsForTheActivatorWalksTurnsAtWallsAndIsFlattenedByAStompThenFades()
     {
         LevelManager level = Play(1);
         Monster monster = Body<Monster>("Monster");
-        GoTo(level.player, 19); // the activator stops short of the Monster at x 32
+        GoTo(19); // the activator stops short of the Monster at x 32
         Wait(0.5f);
         Assert.True(monster.frozen);
         Assert.Equal(32, monster.transform.position.x);
@@ -45,7 +37,7 @@ public class MonsterTests : EngineTest
         Assert.Equal(1, monster.transform.parent.localScale.x);
         Assert.InRange(monster.transform.position.x, 35.5f, 37);
 
-        GoTo(level.player, monster.transform.position.x - 1.5f);
+        GoTo(monster.transform.position.x - 1.5f);
         Jump();
         Wait(0.8f);
         Assert.True(monster.isStomped);
@@ -60,9 +52,9 @@ public class MonsterTests : EngineTest
     [Fact]
     public void ASmartMonsterTurnsAtItsEdgeMarkers()
     {
-        PlayerController player = Play(2).player;
+        Play(2);
         Monster penguin = Body<Penguin>("Penguin");
-        GoTo(player, 52); // the activator wakes the Penguin at x 63
+        GoTo(52); // the activator wakes the Penguin at x 63
         Wait(2);
         Assert.Equal(1.5f, penguin.MoveSpeed);
         Assert.Equal(-1, penguin.transform.parent.localScale.x);
@@ -80,7 +72,7 @@ public class MonsterTests : EngineTest
         LevelManager level = Play(3);
         level.player.SetInvincible();
         Monster touched = Body<Monster>("NearMonster");
-        GoTo(level.player, 11); // in the way of the NearMonster, walking right from x 7
+        GoTo(11); // in the way of the NearMonster, walking right from x 7
         Wait(2.5f);
         Assert.True(touched.isDying);
         Assert.True(touched.anim.GetBool("isKilled"));
@@ -91,7 +83,7 @@ public class MonsterTests : EngineTest
         Assert.Equal(100, level.scoreObtainedInLevel);
 
         Monster shot = Body<Rabbit>("Rabbit");
-        GoTo(level.player, 56); // the activator wakes the Rabbit at x 67, walking left
+        GoTo(56); // the activator wakes the Rabbit at x 67, walking left
         Run("LevelManager SetPlayerShootButtonDown");
         Wait(1);
         Assert.True(shot.isDying);
@@ -105,15 +97,15 @@ public class MonsterTests : EngineTest
     [Fact]
     public void ShreddersAndAKillBoxRemoveMonsters()
     {
-        PlayerController player = Play(8).player;
+        Play(8);
         Monster behind = Body<Monster>("Monster"), dumb = Body<Monster>("DumbMonster");
-        GoTo(player, 40); // a short walk sweeps the left shredder over the frozen Monster at x 32
+        GoTo(40); // a short walk sweeps the left shredder over the frozen Monster at x 32
         Run("LevelManager SetPlayerIsMoveRight");
         Wait(0.5f);
         Run("LevelManager SetPlayerNotMoveRight");
         Assert.False(Active(behind));
 
-        GoTo(player, 54); // the activator wakes the DumbMonster on the Ledge
+        GoTo(54); // the activator wakes the DumbMonster on the Ledge
         Wait(3.5f);
         Assert.True(dumb.isDying);
         Assert.True(Active(dumb));
@@ -127,9 +119,9 @@ public class MonsterTests : EngineTest
     {
         LevelManager level = Play(1);
         Snail snail = Body<Snail>("Snail");
-        GoTo(level.player, 33); // the activator wakes the Snail at x 44
+        GoTo(33); // the activator wakes the Snail at x 44
         Wait(0.1f);
-        GoTo(level.player, snail.transform.position.x - 1.3f);
+        GoTo(snail.transform.position.x - 1.3f);
         Jump();
         Wait(0.8f);
         Assert.Equal(Snail.SnailStates.shelled, snail.snailState);
@@ -146,7 +138,7 @@ public class MonsterTests : EngineTest
         Assert.Equal(Snail.SnailStates.walking, snail.snailState);
         Assert.Equal(-1, snail.rb2D.velocity.x);
 
-        GoTo(level.player, snail.transform.position.x - 1.3f);
+        GoTo(snail.transform.position.x - 1.3f);
         Jump();
         Wait(0.8f);
         Assert.Equal(Snail.SnailStates.shelled, snail.snailState);
@@ -162,9 +154,9 @@ public class MonsterTests : EngineTest
     [Fact]
     public void JumpyWaitsJumpsComesDownAndRestsOnTheGround()
     {
-        PlayerController player = Play(2).player;
+        Play(2);
         Jumpy jumpy = Body<Jumpy>("Jumpy");
-        GoTo(player, 43); // the activator wakes Jumpy at x 54
+        GoTo(43); // the activator wakes Jumpy at x 54
         Wait(0.8f);
         Assert.Equal((54, OnGround), (jumpy.transform.position.x, jumpy.transform.position.y));
         Assert.False(jumpy.isJump);
@@ -183,9 +175,9 @@ public class MonsterTests : EngineTest
     [Fact]
     public void AnOctopusRisesToATopAndSinksBack()
     {
-        PlayerController player = Play(5).player;
+        Play(5);
         Octopus octopus = Body<Octopus>("Octopus");
-        GoTo(player, 4); // the activator wakes the Octopus at x 15
+        GoTo(4); // the activator wakes the Octopus at x 15
         Wait(0.2f);
         Assert.True(octopus.anim.GetBool("isUp"));
         Assert.True(octopus.transform.position.y > OnGround + 1);
@@ -201,9 +193,9 @@ public class MonsterTests : EngineTest
     [Fact]
     public void AFishySwimsStraightOnAtItsSpeed()
     {
-        PlayerController player = Play(5).player;
+        Play(5);
         Fishy fishy = Body<Fishy>("Fishy");
-        GoTo(player, 5); // the activator wakes Fishy at x 16
+        GoTo(5); // the activator wakes Fishy at x 16
         Wait(1);
         Assert.Equal(14, fishy.transform.position.x, 1);
         Assert.Equal(0.5f, fishy.transform.position.y);
@@ -221,7 +213,7 @@ public class MonsterTests : EngineTest
             Restart();
             level = Play(n);
             looper = Body<LoopingMonster>(name);
-            GoTo(level.player, looper.Position1.position.x - 11);
+            GoTo(looper.Position1.position.x - 11);
             Wait(1);
             Assert.Same(looper.Position2, looper.targetPosition);
             Assert.Equal(toPoint2, looper.transform.localScale.x);
@@ -232,7 +224,7 @@ public class MonsterTests : EngineTest
 
         // The player jumps under the Wasp flying at it and comes down on it.
         float y = looper.transform.position.y;
-        GoTo(level.player, looper.transform.position.x - 1.65f);
+        GoTo(looper.transform.position.x - 1.65f);
         Jump();
         Wait(0.6f);
         Assert.True(looper.isDying);
@@ -250,7 +242,7 @@ public class MonsterTests : EngineTest
         LevelManager level = Play(20);
         PlayerController player = level.player;
         Boss boss = Find<BossActivator>().boss;
-        GoTo(player, 56);
+        GoTo(56);
         player.SetInvincible();
         Run("LevelManager SetPlayerIsMoveRight");
         Wait(0.7f);
@@ -287,7 +279,7 @@ public class MonsterTests : EngineTest
         LevelManager level = Play(20);
         PlayerController player = level.player;
         Boss boss = Find<BossActivator>().boss;
-        GoTo(player, 57);
+        GoTo(57);
         Run("LevelManager SetPlayerIsMoveRight");
         Wait(0.3f);
         Run("LevelManager SetPlayerNotMoveRight");
@@ -325,9 +317,9 @@ public class MonsterTests : EngineTest
     [InlineData(60, 15, -1.5f)]
     public void TheBossesOfLevels40And60HaveTheirOwnHPAndSpeed(int level, float hp, float speed)
     {
-        PlayerController player = Play(level).player;
+        Play(level);
         Boss boss = Find<BossActivator>().boss;
-        GoTo(player, 57);
+        GoTo(57);
         Run("LevelManager SetPlayerIsMoveRight");
         Wait(0.3f);
         Assert.Equal(hp, boss.currentHP);

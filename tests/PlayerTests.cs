@@ -94,7 +94,7 @@ public class PlayerTests : EngineTest
     public void ThePlayerStopsAtAWallLandsOnItsTopAndBackOnTheGround()
     {
         PlayerController player = Play(1).player;
-        MonsterTests.GoTo(player, 23); // before the level's wall at x 26, past the spike at x 22
+        GoTo(23); // before the level's wall at x 26, past the spike at x 22
         Run("LevelManager SetPlayerIsMoveRight");
         Wait(1);
         Assert.Equal(25.1f, player.transform.position.x, 1);
@@ -161,9 +161,9 @@ public class PlayerTests : EngineTest
         LevelManager level = Play(1);
         PlayerController player = level.player;
         // The activator wakes the level's Monster (x 32, walking left), then the player waits in its way.
-        MonsterTests.GoTo(player, 21);
+        GoTo(21);
         Wait(0.1f);
-        MonsterTests.GoTo(player, 29);
+        GoTo(29);
         Wait(1.5f);
         Assert.Equal(PlayerController.PlayerStates.Super2Normal, player.playerState);
         Assert.True(player.isTransitionFrozen);

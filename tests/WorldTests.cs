@@ -8,18 +8,6 @@ public class WorldTests : EngineTest
 {
     static PlayerController Player => Find<PlayerController>();
 
-    /// <summary>
-    /// Puts the player at x with its feet at the given height (the ground's by default) and the camera at x + 1.42,
-    /// where it follows a walk, then lets a frame pass. The activator and the left shredder jump with the camera:
-    /// they meet what is at their new place only.
-    /// </summary>
-    static void GoTo(float x, float feet = Scenes.GroundTop)
-    {
-        Camera.main.transform.position = new Vector3(x + 1.42f, 0, 0);
-        Player.transform.position = new Vector3(x, feet + 0.5f, 0);
-        Wait(0.02f);
-    }
-
     static void Jump()
     {
         Run("LevelManager SetPlayerJumpButtonDown");
