@@ -318,8 +318,12 @@ public static class Scenes
 
     #region A level
 
-    /// <summary>Where the level's pieces stand, in world units: the ground's top is at -3.</summary>
-    public const float GroundTop = -3f, PlayerStartX = -6f, BoxY = -0.7f, FlagX = 75f, BossActivatorX = 58f, PitLeft = 53f, PitRight = 67f;
+    /// <summary>
+    /// Where the level's pieces stand, in world units: the ground's top is at -3. The boss activator
+    /// stands far enough past the last wall (50) that the view's left edge, where the boss turns once
+    /// the camera locks, is clear of it.
+    /// </summary>
+    public const float GroundTop = -3f, PlayerStartX = -6f, BoxY = -0.7f, FlagX = 75f, BossActivatorX = 62f, PitLeft = 53f, PitRight = 67f;
 
     static void Level(int n)
     {
@@ -489,7 +493,7 @@ public static class Scenes
     static GameObject Player(LevelManager level)
     {
         GameObject player = Root("Player", PlayerStartX, GroundTop + 0.5f, "Player", PlayerLayer);
-        player.AddComponent<Animator>();
+        player.AddComponent<Animator>().AddClip("isSwimming", true, 0.3f).Event("NotSwimming");
         Box(player, 0.8f, 1, false);
         player.AddComponent<Rigidbody2D>().isKinematic = true;
         Box(Child(player, "StompBox", 0, -0.45f), 0.8f, 0.1f, true);
@@ -654,7 +658,8 @@ public static class Scenes
         Child(body, "StompLevel", 0, 0.2f);
         T monster = body.AddComponent<T>();
         monster.MoveSpeed = moveSpeed;
-        monster.stompable = true;
+        // Octopus and Fishy have no stomp fade, and Spiky has its spikes: a jump onto them hurts.
+        monster.stompable = !(monster is Octopus || monster is Fishy || monster is Spiky);
         monster.PlayerBounceForce = 10;
         monster.WaitSecBeforeFade = 0.5f;
         monster.FadeRate = 0.05f;
@@ -815,7 +820,8 @@ public static class Scenes
 
     static GameObject Bubble(float x, float y)
     {
-        GameObject bubble = Root("Bubble", x, y);
+        // Its trigger is only for the left shredder: on the pass-through layer, fireballs fly on.
+        GameObject bubble = Root("Bubble", x, y, layer: PassThroughLayer);
         bubble.AddComponent<SpriteRenderer>();
         Box(bubble, 0.3f, 0.3f, true);
         bubble.AddComponent<Bubble>();
@@ -829,6 +835,17 @@ public static class Scenes
         Box(shredder, 200, 1, true);
         shredder.AddComponent<bottomShredder>();
         return shredder;
+    }
+
+    /// <summary>An object in a group under an ObjectActivationTrigger at its x, which releases it when the camera's activator reaches it.</summary>
+    static GameObject Released(string name, GameObject target)
+    {
+        GameObject group = Root(name + "Group", target.transform.position.x, 0);
+        GameObject trigger = Child(group, name + "Trigger", 0, GroundTop + 0.5f);
+        Box(trigger, 1, 1, true);
+        trigger.AddComponent<ObjectActivationTrigger>().targetObject = target;
+        target.transform.SetParent(trigger.transform);
+        return group;
     }
 
     /// <summary>A point that a script moves its object to or turns at.</summary>
@@ -878,7 +895,7 @@ public static class Scenes
                 break;
             case 4:
                 roots.Add(TubeTrap(55, GroundTop + 0.7f));
-                roots.Add(Cannon(64));
+                roots.Add(Released("Cannon", Cannon(64)));
                 break;
             case 6:
                 roots.Add(MovingPlatform(55, GroundTop - 0.25f, GroundTop + 1.75f));
@@ -915,13 +932,7 @@ public static class Scenes
                 roots.Add(RewardBox("StarBox", 58, BoxY, global::RewardBox.RewardType.Invincible));
                 // A step beside the box: from it the player jumps onto the box, where the food waits.
                 roots.Add(Block("StarStep", 60.5f, GroundTop + 0.5f, 1, 1));
-                GameObject group = Root("ActivationGroup", 64, 0);
-                GameObject trigger = Child(group, "ActivationTrigger", 0, GroundTop + 0.5f);
-                Box(trigger, 1, 1, true);
-                ObjectActivationTrigger activation = trigger.AddComponent<ObjectActivationTrigger>();
-                activation.targetObject = Monster<Monster>("ReleasedMonster", 64, -1.5f).transform.parent.gameObject;
-                activation.targetObject.transform.SetParent(trigger.transform);
-                roots.Add(group);
+                roots.Add(Released("Activation", Monster<Monster>("ReleasedMonster", 64, -1.5f).transform.parent.gameObject));
                 GameObject shredded = Root("ShreddedGroup", 52, GroundTop + 2);
                 Box(Child(shredded, "ShreddedPiece"), 1, 1, true).gameObject.AddComponent<ParentShredder>();
                 roots.Add(shredded);

@@ -237,12 +237,33 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
+    public void AJumpOntoAnUnstompableMonsterHurtsThePlayer()
+    {
+        PlayerPrefs.SetInt("superPlayer", 1);
+        PlayerController player = Play(8).player;
+        Monster spiky = Body<Spiky>("Spiky");
+        GoTo(48.9f); // the activator wakes Spiky at x 60
+        Wait(0.1f);
+        GoTo(spiky.transform.position.x - 1.5f);
+        Jump();
+        float feet = 0;
+        for (int frame = 0; frame < 60 && player.playerState == PlayerController.PlayerStates.Super; frame++)
+        {
+            feet = player.transform.position.y - 0.5f;
+            Wait(1 / 60f);
+        }
+        Assert.Equal(PlayerController.PlayerStates.Super2Normal, player.playerState);
+        Assert.True(feet > spiky.stompLevel.position.y); // it came down from above
+        Assert.False(spiky.isStomped);
+    }
+
+    [Fact]
     public void PassingTheActivatorStartsTheBossFightAndTheBossSideHurtsOnceInvincibilityEnds()
     {
         LevelManager level = Play(20);
         PlayerController player = level.player;
         Boss boss = Find<BossActivator>().boss;
-        GoTo(56);
+        GoTo(Scenes.BossActivatorX - 2);
         player.SetInvincible();
         Run("LevelManager SetPlayerIsMoveRight");
         Wait(0.7f);
@@ -279,9 +300,13 @@ public class MonsterTests : EngineTest
         LevelManager level = Play(20);
         PlayerController player = level.player;
         Boss boss = Find<BossActivator>().boss;
-        GoTo(57);
+        // From past the last wall, where the README's route leaves the player, on until the boss comes.
+        GoTo(51.65f);
         Run("LevelManager SetPlayerIsMoveRight");
-        Wait(0.3f);
+        for (int frame = 0; frame < 300 && !level.bossAppeared; frame++)
+        {
+            Wait(1 / 60f);
+        }
         Run("LevelManager SetPlayerNotMoveRight");
         // Holds jump while the boss walks at the player within reach, so the player lands on it and bounces.
         void Until(System.Func<bool> done)
@@ -319,7 +344,7 @@ public class MonsterTests : EngineTest
     {
         Play(level);
         Boss boss = Find<BossActivator>().boss;
-        GoTo(57);
+        GoTo(Scenes.BossActivatorX - 1);
         Run("LevelManager SetPlayerIsMoveRight");
         Wait(0.3f);
         Assert.Equal(hp, boss.currentHP);

@@ -79,9 +79,11 @@ public class PlayerTests : EngineTest
         Run("LevelManager SetPlayerJumpButtonDown");
         Assert.Equal(6, player.playerVelocity.y);
         Run("LevelManager SetPlayerJumpButtonUp");
+        Assert.True(player.anim.GetBool("isSwimming"));
 
         Run("LevelManager SetPlayerIsMoveRight");
         Wait(0.5f);
+        Assert.False(player.anim.GetBool("isSwimming")); // the stroke's clip has ended
         Assert.Equal(3, player.playerVelocity.x);
         Wait(1);
         Assert.Equal(-3, player.playerVelocity.y);

@@ -317,23 +317,25 @@ public class WorldTests : EngineTest
     }
 
     [Fact]
-    public void ACannonShootsWalkingShellsUntilItIsLeftOfTheViewAndAShellIsStompedOrHurts()
+    public void ACannonIsSilentUntilThePlayerNearsItThenShootsWalkingShellsUntilItIsLeftOfTheViewAndAShellIsStompedOrHurts()
     {
         PlaySuper(4);
-        Cannon cannon = Find<Cannon>();
-        Shell shell = cannon.shells[0].GetComponent<Shell>();
+        Cannon cannon = Find<ObjectActivationTrigger>().targetObject.GetComponent<Cannon>();
+        GoTo(51.65f); // past the last wall, where the activator stops short of the cannon at x 64
+        Wait(3);
+        Assert.Equal(0, Played("cannon"));
+        Walk(0.5f);
         Assert.Equal(1, Played("cannon"));
-        GoTo(57);
-        Wait(1.1f);
+        Shell shell = cannon.shells[0].GetComponent<Shell>();
+        Wait(2.3f);
         Jump();
         Wait(0.4f);
         Assert.True(shell.isFalling);
         Assert.Equal((16, 1), (shell.gameObject.layer, Played("enemyKilled")));
         Wait(1.5f);
         Assert.False(shell.gameObject.activeSelf);
-        Assert.Equal(2, Played("cannon"));
-        Wait(1);
-        Assert.Equal(States.Super2Normal, Player.playerState);
+        // The next shell has reached the player meanwhile.
+        Assert.Equal((3, States.Super2Normal), (Played("cannon"), Player.playerState));
 
         GoTo(70);
         int shots = Played("cannon");
@@ -442,7 +444,7 @@ public class WorldTests : EngineTest
     }
 
     [Fact]
-    public void ABubbleRisesAndComesBackBelowTheViewOnceAboveIt()
+    public void ABubbleRisesAndComesBackBelowTheViewOnceAboveItAndAFireballFliesThroughIt()
     {
         Play(5);
         Bubble[] bubbles = Object.FindObjectsOfType<Bubble>().OrderBy(b => b.transform.position.x).ToArray();
@@ -455,6 +457,17 @@ public class WorldTests : EngineTest
         Assert.Equal(y + bubble.moveSpeed * 0.1f, bubble.transform.position.y, 2);
         Wait((13 - y) / bubble.moveSpeed);
         Assert.InRange(bubble.transform.position.y, -9, 0);
+
+        // A fireball shot from beside a bubble flies on through it.
+        PlaySuper(5);
+        bubble = Find<Bubble>();
+        bubble.transform.position = new Vector3(9, -2.2f, 0); // clear of the coins, the boxes and the ground
+        GoTo(8.2f, -2.7f);
+        Run("LevelManager SetPlayerShootButtonDown");
+        Wait(0.1f);
+        Player_Projectile fireball = Find<Player_Projectile>();
+        Assert.False(fireball.exploding);
+        Assert.True(fireball.transform.position.x > bubble.transform.position.x + 1);
     }
 
     [Fact]
