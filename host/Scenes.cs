@@ -943,6 +943,8 @@ public static class Scenes
     /// <summary>What the levels under water add, within the first screens.</summary>
     static void UnderWater(List<GameObject> roots)
     {
+        // A solid top along the level at the view's top (the camera's size is 5): swim strokes stop under it.
+        roots.Add(Block("WaterTop", 60, 5.5f, 160, 1));
         Octopus octopus = Monster<Octopus>("Octopus", 15, 0);
         octopus.highestpositionA = Marker(roots, "OctopusTopA", 15, GroundTop + 3);
         octopus.highestpositionB = Marker(roots, "OctopusTopB", 15, GroundTop + 4);

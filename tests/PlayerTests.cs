@@ -90,6 +90,15 @@ public class PlayerTests : EngineTest
         Wait(1);
         Assert.Equal(OnGround, player.transform.position.y, 3);
         Assert.Equal(1.5f, player.playerVelocity.x);
+
+        for (int stroke = 0; stroke < 10; stroke++)
+        {
+            Run("LevelManager SetPlayerJumpButtonDown");
+            Wait(0.2f);
+            Run("LevelManager SetPlayerJumpButtonUp");
+            Wait(0.1f);
+        }
+        Assert.InRange(player.transform.position.y, 3, 4.5f); // the water's top keeps his head in the view
     }
 
     [Fact]
