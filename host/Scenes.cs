@@ -362,8 +362,8 @@ public static class Scenes
         {
             roots.Add(Block("Wall", x, GroundTop + 0.75f, 1, 1.5f));
         }
-        roots.Add(Monster<Monster>("Monster", 32, -1.5f).transform.parent.gameObject);
-        roots.Add(Monster<Snail>("Snail", 44, 1f).transform.parent.gameObject);
+        Add(roots, Monster<Monster>("Monster", 32, -1.5f));
+        Add(roots, Monster<Snail>("Snail", 44, 1f));
         if (n % 20 == 0)
         {
             BossFight(roots, n / 20);
@@ -862,7 +862,7 @@ public static class Scenes
         T looper = Monster<T>(name, x1, moveSpeed, y);
         looper.Position1 = Marker(roots, name + "Point1", x1, y);
         looper.Position2 = Marker(roots, name + "Point2", x2, y);
-        roots.Add(looper.transform.parent.gameObject);
+        Add(roots, looper);
         return looper;
     }
 
