@@ -508,7 +508,6 @@ public static class Scenes
         fireball.AddComponent<Player_Projectile>().moveSpeed = 12;
 
         PlayerController controller = player.AddComponent<PlayerController>();
-        controller.playerState = PlayerController.PlayerStates.Normal;
         controller.gravity = -30;
         controller.maxMoveSpeed = 6;
         controller.initialMoveSpeed = 1;

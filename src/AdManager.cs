@@ -89,7 +89,7 @@ public class AdManager : MonoBehaviour
 
     public void HandleOnAdLeavingApplication(object sender, EventArgs args)
     {
-        interstitial.Destroy();
+        RequestInterstitial();
     }
 
     private void RequestBanner()

@@ -122,6 +122,7 @@ public class BreakableBlock : MovableWorldObject
     public override void Unfreeze()
     {
         parentAnim.speed = 1;
-        boxCol.enabled = true;
+        // A block broken by the Super player keeps its sprite hidden and stays passable.
+        boxCol.enabled = spriteRend.enabled;
     }
 }

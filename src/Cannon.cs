@@ -76,7 +76,7 @@ public class Cannon : MovableWorldObject
             ShootGapTimeLeft -= Time.deltaTime;
 
             // The timer is reset only when a shell actually fires. With no free shell, ShootShell
-            // and its sound run again every frame until one frees up.
+            // runs again every frame, silently, until one frees up.
             if(ShootGapTimeLeft < 0)
             {
                 ShootShell();
@@ -86,12 +86,11 @@ public class Cannon : MovableWorldObject
 
     public void ShootShell()
     {
-        gameSoundManager.Play("cannon");
-
         for (int i = 0; i < shells.Count; i++)
         {
             if (!shells[i].activeInHierarchy)
             {
+                gameSoundManager.Play("cannon");
                 shells[i].transform.position = shellSpawnPos.position;
                 shells[i].SetActive(true);
                 ShootGapTimeLeft = ShootGapDuration;

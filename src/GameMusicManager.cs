@@ -136,7 +136,9 @@ public class GameMusicManager : MonoBehaviour
 
     public void Unmute()
     {
-        audioSource.volume = defaultVol;
+        // A theme that has faded out to silence stays silent.
+        if (state != 0)
+            audioSource.volume = defaultVol;
         isMuted = false;
     }
 

@@ -35,9 +35,8 @@ public class Jumpy : Monster
     void Update()
     {
 
-        // Unlike Monster.Update this does not check the game state, so it also runs outside
-        // InGame.
-        if (appeared && !isDying && !frozen) {
+        // Like Monster.Update it halts outside InGame.
+        if (levelManager.gameState == LevelManager.GameStates.InGame && appeared && !isDying && !frozen) {
             // Idle mode where jumpy is not jumping
            
             if (!isJump) {

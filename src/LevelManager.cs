@@ -170,7 +170,7 @@ public class LevelManager : MonoBehaviour
 		// before the left edge.
 		rightViewportVector3 = mainCam.ViewportToWorldPoint(new Vector3(1f, 0f, 0f));
 		activator.transform.position = new Vector2(rightViewportVector3.x + 0.7f, activator.transform.position.y);
-		sweepingShredder.transform.position = new Vector2(rightViewportVector3.x + 3.5f, activator.transform.position.y);
+		sweepingShredder.transform.position = new Vector2(rightViewportVector3.x + 3.5f, sweepingShredder.transform.position.y);
 
 		leftViewportVector3 = mainCam.ViewportToWorldPoint(new Vector3(0f, 0f, 0f));
 		leftShredder.transform.position = new Vector2(leftViewportVector3.x - 2.5f, leftShredder.transform.position.y);

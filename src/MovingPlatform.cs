@@ -13,6 +13,7 @@ public class MovingPlatform : MovableWorldObject
     public Vector3 newPos;
     public float moveSpeed;
     public bool isMoving;
+    public bool isFrozen;
     public bool isPlayerAttached;
     public PlayerController player;
 
@@ -31,7 +32,7 @@ public class MovingPlatform : MovableWorldObject
 	// Update is called once per frame
 	void Update () {
 
-        if(isMoving)
+        if(isMoving && !isFrozen)
         {
             oldPos = transform.position;
             // MoveTowards never overshoots, so the exact equality checks below are reached.
@@ -75,12 +76,12 @@ public class MovingPlatform : MovableWorldObject
 
     public override void Freeze()
     {
-        isMoving = false;
+        isFrozen = true;
     }
 
     public override void Unfreeze()
     {
-        isMoving = true;
+        isFrozen = false;
     }
     
 }

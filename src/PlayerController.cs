@@ -184,8 +184,7 @@ public class PlayerController : MonoBehaviour
     public enum PlayerStates
     {
         /// <summary>
-        /// Starts at 1, so a default zero value matches no named state and GotHit then does
-        /// nothing.
+        /// Starts at 1; Awake sets Normal or Super, so the default zero value is never kept.
         /// </summary>
         Normal = 1,
         Normal2Super,
@@ -237,6 +236,10 @@ public class PlayerController : MonoBehaviour
         if (gameManager.superPlayer)
         {
             playerState = PlayerStates.Super;
+        }
+        else
+        {
+            playerState = PlayerStates.Normal;
         }
 
         SetPlayerSkin();

@@ -72,13 +72,12 @@ public class RotatingFireStick : MovableWorldObject
         {
             if(isClockWise)
             {
-                // transform.rotation.z is a quaternion component, not an angle, so the degrees
-                // turned each step depend on the current rotation as well as on rotateVelocity.
-                transform.Rotate(transform.rotation.x, transform.rotation.y, (transform.rotation.z - rotateVelocity) * Time.deltaTime);
+                // Turns rotateVelocity degrees a second about z.
+                transform.Rotate(0f, 0f, -rotateVelocity * Time.deltaTime);
             }
             else
             {
-                transform.Rotate(transform.rotation.x, transform.rotation.y, (transform.rotation.z + rotateVelocity) * Time.deltaTime);
+                transform.Rotate(0f, 0f, rotateVelocity * Time.deltaTime);
             }
         }
     }

@@ -29,6 +29,7 @@ public class ScrollingBackground : MonoBehaviour
         }
         leftIndex = 0;
         rightIndex = BackgroundTransforms.Length - 1;
+        lastCameraX = CameraTransform.position.x;
     }
 
     void LateUpdate()

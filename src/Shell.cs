@@ -88,7 +88,6 @@ public class Shell : MovableWorldObject
                 // Kill the enemy, play sound.
                 isFalling = true;
                 gameObject.layer = 16;
-                player.playerVelocity.y = PlayerBounceForce;
                 gameSoundManager.Play("enemyKilled");
             }
             // If player is not invincible and not hurt invincible,

@@ -260,8 +260,8 @@ public class Snail : Monster
         if (col.gameObject.CompareTag("Player"))
         {
             //code after player collides with the monster
-            //when hit a shelled snail or player damaged while backing and player is hurtbox vulnerable to damage
-            if ((snailState == SnailStates.shelled && invincibleTimeLeft <= 0) || snailState == SnailStates.backing)
+            //when hit a backing snail it dies; a shelled one is kicked once its hurtbox invincibility is over
+            if (snailState == SnailStates.backing)
             {
                 anim.SetBool("isBacking", false);
                 GotHit();
@@ -273,8 +273,13 @@ public class Snail : Monster
                 }
 
             }
+            else if (snailState == SnailStates.shelled && invincibleTimeLeft <= 0)
+            {
+                TurnSwap(col);
+            }
            
-            // Because GotHit just above sets dying, this block cannot run on the same touch.
+            // Because GotHit just above sets dying, and TurnSwap refreshes invincibleTimeLeft,
+            // this block cannot run on the same touch.
             if (snailState == SnailStates.walking || snailState == SnailStates.swapping)
             {
                 if (invincibleTimeLeft <= 0)
@@ -308,7 +313,7 @@ public class Snail : Monster
     }
 
     /// <summary>
-    /// Not called from the shown code.
+    /// Kicks a shelled snail into a slide away from the player's side.
     /// </summary>
     private void TurnSwap(Collider2D col)
     {
@@ -328,9 +333,7 @@ public class Snail : Monster
         {
             swapSpeed = MoveSpeed * swapModifier;
             Leftward = true;
-            // The velocity is positive even though Leftward is true; the next Update corrects it
-            // to -swapSpeed.
-            rb2D.velocity = new Vector2(swapSpeed, 0f);
+            rb2D.velocity = new Vector2(-swapSpeed, 0f);
             transform.parent.localScale = new Vector2(1, transform.localScale.y);
         }
 

@@ -137,8 +137,9 @@ public class TransformFood : MovableWorldObject
     public override void Unfreeze()
     {
         rb2D.velocity = velocityBeforeFreeze;
-        rb2D.isKinematic = false;
-        boxCol.enabled = true;
+        // Body and collider wake only once the food has risen out of its box.
+        rb2D.isKinematic = !Appeared;
+        boxCol.enabled = Appeared;
         frozen = false;
     }
 

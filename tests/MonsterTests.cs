@@ -115,7 +115,7 @@ public class MonsterTests : EngineTest
     }
 
     [Fact]
-    public void ASnailStompedIntoItsShellBacksOutWalksAgainAndDiesWhenItsShellIsTouched()
+    public void ASnailStompedIntoItsShellBacksOutWalksAgainIsKickedWhenItsShellIsTouchedAndDiesWhenTouchedBackingOut()
     {
         LevelManager level = Play(1);
         Snail snail = Body<Snail>("Snail");
@@ -144,10 +144,25 @@ public class MonsterTests : EngineTest
         Assert.Equal(Snail.SnailStates.shelled, snail.snailState);
         Assert.Equal(100, level.scoreObtainedInLevel);
         Wait(0.8f);
+        // Once the shell's short invincibility is over, the player's touch kicks it away.
+        Assert.Equal(Snail.SnailStates.swapping, snail.snailState);
+        Assert.Equal(3, snail.rb2D.velocity.x);
+        Assert.Equal(300, level.scoreObtainedInLevel);
+
+        // Stomped again while sliding, it backs out, and a touch then kills it.
+        Run("LevelManager SetPlayerJumpButtonUp");
+        GoTo(snail.transform.position.x + 0.5f, -1.5f);
+        Wait(0.3f);
+        Assert.Equal(Snail.SnailStates.shelled, snail.snailState);
+        GoTo(snail.transform.position.x - 3);
+        Wait(3.2f);
+        Assert.Equal(Snail.SnailStates.backing, snail.snailState);
+        GoTo(snail.transform.position.x - 0.8f);
+        Wait(0.1f);
         Assert.True(snail.isDying);
         Assert.True(snail.anim.GetBool("isDying"));
         Assert.True(snail.rb2D.velocity.y > 0);
-        Assert.Equal(300, level.scoreObtainedInLevel);
+        Assert.Equal(500, level.scoreObtainedInLevel);
         Assert.Equal(LevelManager.GameStates.InGame, level.gameState);
     }
 

@@ -139,11 +139,16 @@ public class WorldTests : EngineTest
         LevelManager level = Play(1);
         GoTo(12);
         Jump();
+        // A pause while the food rises leaves it rising, untouchable and out of gravity's reach.
+        TransformFood food = Find<TransformFood>();
+        Run("LevelManager PauseGame");
+        Run("LevelManager UnPauseGame");
+        Wait(0.3f);
+        Assert.Equal((true, true, false), (food.Appearing, food.rb2D.isKinematic, food.GetComponent<BoxCollider2D>().enabled));
         Jump();
         Assert.Single(Object.FindObjectsOfType<TransformFood>());
         Assert.Equal(1, Played("collectableAppears"));
         Wait(0.3f);
-        TransformFood food = Find<TransformFood>();
         Assert.True(food.Appeared);
         float onBox = food.transform.position.y;
         Wait(1.2f);
@@ -196,6 +201,11 @@ public class WorldTests : EngineTest
         GoTo(18);
         Jump();
         Assert.Equal((1, 50), (Played("brickSmashed"), level.scoreObtainedInLevel));
+        Assert.False(anim.GetComponent<BoxCollider2D>().enabled);
+        // A pause before it is gone leaves the broken block passable.
+        Run("LevelManager PauseGame");
+        Run("LevelManager UnPauseGame");
+        Wait(0.3f);
         Assert.False(anim.GetComponent<BoxCollider2D>().enabled);
         Wait(0.5f);
         Assert.False(anim.transform.parent.gameObject.activeSelf);
