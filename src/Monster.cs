@@ -149,7 +149,6 @@ public class Monster : MonoBehaviour
         
     // Method to identify when player has hit monster (also with layer)
     private void OnTriggerEnter2D (Collider2D col) {
-        bool thisisTrue = true;
         // When activator crosses, monster move (ONCE!!)
         if (col.gameObject.CompareTag("Activator")) {
             if (appeared == false) {
@@ -161,7 +160,7 @@ public class Monster : MonoBehaviour
     // When player crosses (the monster need not be appeared already)
         else if (col.gameObject.CompareTag("Player")) {      
             // If player is on the top of monster (hit head first) & monster can be stomped
-            if (stompable == thisisTrue && col.transform.position.y > stompLevel.position.y) {
+            if (stompable && col.transform.position.y > stompLevel.position.y) {
                 // If player is not invincible or player is falling onto the monster, the monster gets stomped
                 if (player.HurtInvincibleTimeLeft <= 0 || player.playerVelocity.y < 0) {
                     // Falling onto a monster stomps it even during hurt invincibility.
