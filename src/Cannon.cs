@@ -41,7 +41,7 @@ public class Cannon : MovableWorldObject
 
         for (int i = 0; i < shellCount; i++)
         {
-            GameObject tmp = (GameObject)Instantiate(shell);
+            GameObject tmp = Instantiate(shell);
             tmp.SetActive(false);
             shells.Add(tmp);
         }

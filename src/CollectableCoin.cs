@@ -22,7 +22,7 @@ public class CollectableCoin : MovableWorldObject
         LevelManager.coinsThisLevel++;
         // One glitter per coin, created as a root object so it stays usable after this coin is
         // deactivated.
-        glitter = (GameObject)Instantiate(coin_glitter, transform.position, transform.rotation);
+        glitter = Instantiate(coin_glitter, transform.position, transform.rotation);
 
         glitter.transform.position = spawnPos.transform.position;
 

@@ -215,8 +215,8 @@ public class PlayerController : MonoBehaviour
 
 
         levelManager = FindObjectOfType<LevelManager>();
-        gameSoundManager = GameObject.Find("GameSoundManager").gameObject.GetComponent<GameSoundManager>();
-        gameManager = GameObject.Find("GameManager").gameObject.GetComponent<GameManager>();
+        gameSoundManager = GameObject.Find("GameSoundManager").GetComponent<GameSoundManager>();
+        gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
         mainCam = Camera.main;
 
 

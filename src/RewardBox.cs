@@ -107,7 +107,7 @@ public class RewardBox : MovableWorldObject
         // but shows no flying coin.
         for (int i = 0; i < flyingCoinsCount; i++)
         {
-            GameObject tmp = (GameObject)Instantiate(flyingCoin);
+            GameObject tmp = Instantiate(flyingCoin);
             tmp.SetActive(false);
             flyingCoins.Add(tmp);
         }
@@ -254,7 +254,7 @@ public class RewardBox : MovableWorldObject
 
                         // Food is instantiated fresh, not pooled. Appearing is set on the child
                         // component so it rises out of the box.
-                        GameObject tmp = (GameObject)Instantiate(transformFood, spawnPoint.position, Quaternion.identity);
+                        GameObject tmp = Instantiate(transformFood, spawnPoint.position, Quaternion.identity);
                         tmp.GetComponentInChildren<TransformFood>().Appearing = true;
 
                         parentAnim.SetBool(isExhausted_hash, true);
@@ -270,7 +270,7 @@ public class RewardBox : MovableWorldObject
                         parentAnim.SetBool(isJump_hash, true);
                         gameSoundManager.Play("collectableAppears");
 
-                        GameObject tmp = (GameObject)Instantiate(invincibleFood, spawnPoint.position, Quaternion.identity);
+                        GameObject tmp = Instantiate(invincibleFood, spawnPoint.position, Quaternion.identity);
                         tmp.GetComponentInChildren<InvincibleFood>().Appearing = true;
 
                         parentAnim.SetBool(isExhausted_hash, true);
