@@ -138,7 +138,9 @@ public class GameMusicManager : MonoBehaviour
     {
         // A theme that has faded out to silence stays silent.
         if (state != 0)
+        {
             audioSource.volume = defaultVol;
+        }
         isMuted = false;
     }
 
